@@ -773,6 +773,16 @@ namespace HybridAutomaton.Actions
         private static Manager m_instance ;
         #endregion
 
+        /// <summary>
+        /// the mouse event types passed to handleMouseEvent, as the mouse actions read them
+        /// </summary>
+        public static class MouseEvent
+        {
+            public const int Down = 1;
+            public const int Up = 2;
+            public const int Move = 3;
+        }
+
         #region private variables
 
         // the undo stack

@@ -227,6 +227,8 @@ namespace HybridAutomaton
             {
                 return;
             }
+            // Mono leaves the menu open over the canvas while the handler shows a dialog
+            paintAreaContex.Close();
             switch ((toolTags)e.ClickedItem.Tag)
             {
                 case toolTags.removeAlternatives:

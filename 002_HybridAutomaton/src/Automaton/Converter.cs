@@ -178,7 +178,7 @@ namespace HybridAutomaton.Automaton
 
 			switch (c.Role)
 			{
-				case Constraint.RoleType.Init:
+				case Constraint.RoleType.guard:
 					{
 						// A point interval becomes a single equality; otherwise each finite bound
 						// gives one inequality and an infinite bound is omitted, so (-inf, inf)
@@ -203,7 +203,7 @@ namespace HybridAutomaton.Automaton
 						}
 						break;
 					}
-				case Constraint.RoleType.Flow:
+				case Constraint.RoleType.flow:
 					{
 						// Flow bounds the rate: for rate interval [1,3] this emits
 						// X2$>=X1+1*(T2-T1) and X2$=<X1+3*(T2-T1), where suffix 1 is the value at
@@ -229,7 +229,7 @@ namespace HybridAutomaton.Automaton
 						}
 						break;
 					}
-				case Constraint.RoleType.Invariant:
+				case Constraint.RoleType.invariant:
 					{
 						// Invariants constrain the value at the end of the dwell, the suffix-2
 						// copy of the variable.
@@ -248,7 +248,7 @@ namespace HybridAutomaton.Automaton
 						}
 						break;
 					}
-				case Constraint.RoleType.Reset:
+				case Constraint.RoleType.init:
 					{
 						// Resets use the bare name, so the variable is bound without a time
 						// suffix.
@@ -292,25 +292,25 @@ namespace HybridAutomaton.Automaton
 
 			switch (c.Role)
 			{
-				case Constraint.RoleType.Init:
+				case Constraint.RoleType.guard:
 					result = String.Format("{0}{1}{2}",
 						convert(c.LeftExpression, true),
 						op,
 						convert(c.RightExpression, true));
 					break;
-				case Constraint.RoleType.Flow:
+				case Constraint.RoleType.flow:
 					result = String.Format("{0}2{1}{0}1+{2}*(T2-T1)",
 						convert(c.LeftExpression),
 						op,
 						convert(c.RightExpression, true));
 					break;
-				case Constraint.RoleType.Invariant:
+				case Constraint.RoleType.invariant:
 					result = String.Format("{0}2{1}{2}",
 						convert(c.LeftExpression),
 						op,
 						convert(c.RightExpression, true));
 					break;
-				case Constraint.RoleType.Reset:
+				case Constraint.RoleType.init:
 					result = String.Format("{0}{1}{2}",
 						convert(c.LeftExpression),
 						op,
@@ -620,8 +620,8 @@ namespace HybridAutomaton.Automaton
 
 			// Roles are set here because the same constraint renderer emits different forms for
 			// flow and invariant; this mutates the model's constraints.
-			l.flow.constraint.Role = Constraint.RoleType.Flow;
-			l.invariant.constraint.Role = Constraint.RoleType.Invariant;
+			l.flow.constraint.Role = Constraint.RoleType.flow;
+			l.invariant.constraint.Role = Constraint.RoleType.invariant;
 
 			List<String> body = new List<String>();
 

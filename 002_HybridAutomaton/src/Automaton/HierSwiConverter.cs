@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Automaton;
 using Automaton.Extentions;
-using Constraints;
 
 namespace HybridAutomaton.Automaton
 {
@@ -37,7 +36,7 @@ namespace HybridAutomaton.Automaton
         {
             // Roles are set on the shared constraint objects before convert reads them, so the
             // same constraint is rewritten each time it is converted.
-            l.flow.constraint.Role = Constraint.RoleType.continuous;
+            l.flow.constraint.Role = Constraint.RoleType.flow;
             l.invariant.constraint.Role = Constraint.RoleType.invariant;
             List<string> conjunctives = new List<string>();
             conjunctives.Add(convert(l.invariant.constraint));

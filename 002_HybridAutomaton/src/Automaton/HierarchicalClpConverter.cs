@@ -154,8 +154,8 @@ namespace HybridAutomaton.Automaton
         /// <returns></returns>
         private string flowCLP(Location l)
         {         
-            l.flow.constraint.Role = Constraint.RoleType.FLOW;
-            l.invariant.constraint.Role = Constraint.RoleType.INVARIANT;
+            l.flow.constraint.Role = Constraint.RoleType.flow;
+            l.invariant.constraint.Role = Constraint.RoleType.invariant;
             string body = new List<string>{ convert(l.invariant.constraint), convert(l.flow.constraint) }.ToCommaList();
             return ((body == "") ? "" : ":-") + body;
         }

@@ -90,7 +90,7 @@ namespace HybridAutomaton.Automaton
             string right = base.convert(c.RightConstraint);
             if (left == "" || right == "")
                 return left + right;
-            string sep = (c.Role == Constraint.RoleType.FLOW) ? ", " : " & ";
+            string sep = (c.Role == Constraint.RoleType.flow) ? ", " : " & ";
             return string.Format("{0}{1}{2}", left, sep, right);
         }
 
@@ -107,7 +107,7 @@ namespace HybridAutomaton.Automaton
             if(!(c.LeftExpression is Variable))
                 throw new InvalidOperationException("left side must be variable");
             string sym;
-            if(c.Role == Constraint.RoleType.FLOW){
+            if(c.Role == Constraint.RoleType.flow){
                 sym = c.IsGreater() ? ">=" : c.IsLess() ? "<=" : "=";
             }else{
                 sym = (c.IsGreater() ? ">" : c.IsLess() ? "<" : "") +
@@ -123,15 +123,15 @@ namespace HybridAutomaton.Automaton
         {
             if(!c.Value)
                 return "False";
-            if (c.Role == Constraint.RoleType.GUARD)
+            if (c.Role == Constraint.RoleType.guard)
                 return "True do {}";
-            if (c.Role == Constraint.RoleType.FLOW)
+            if (c.Role == Constraint.RoleType.flow)
                 return "";
             return "True";
         }
         protected override List<string> convert(ComposedLocation l)
         {
-            l.init.constraint.Role = Constraint.RoleType.INIT;
+            l.init.constraint.Role = Constraint.RoleType.init;
             List<string> content = new List<string>();
             content.Add(string.Format("automaton {0}", l.name));
             string tmp;
@@ -172,8 +172,8 @@ namespace HybridAutomaton.Automaton
 
         protected override List<string> convert(SimpleLocation l)
         {
-            l.invariant.constraint.Role = Constraint.RoleType.INVARIANT;
-            l.flow.constraint.Role = Constraint.RoleType.FLOW;
+            l.invariant.constraint.Role = Constraint.RoleType.invariant;
+            l.flow.constraint.Role = Constraint.RoleType.flow;
             List<string> content = new List<string>();
             content.Add(string.Format("loc {0}: while {1} wait {{{2}}}",
                 l.name,
@@ -185,7 +185,7 @@ namespace HybridAutomaton.Automaton
         }
         protected override string convert(Transition t)
         {
-            t.guard.constraint.Role = Constraint.RoleType.GUARD;
+            t.guard.constraint.Role = Constraint.RoleType.guard;
             string guard = convertJump(t.guard.constraint);
             string reset = convertUpdate(t.guard.constraint);
             if (guard == "")
@@ -216,7 +216,7 @@ namespace HybridAutomaton.Automaton
         }
         protected static string convert(Variable variable)
         {
-            if (variable.Role == Constraint.RoleType.FLOW)
+            if (variable.Role == Constraint.RoleType.flow)
                 return (variable.Name.EndsWith("'") ? "d" : "") 
                     + variable.Name.Remove(variable.Name.Length - 1);
             return variable.Name;

@@ -113,8 +113,8 @@ namespace HybridAutomaton.Automaton
                 drawInitialBubble(g);
             }
 
-            g.DrawPath(borderPen, m_outlineShape);
             g.FillPath(brush, m_outlineShape);
+            g.DrawPath(borderPen, m_outlineShape);
 
             g.DrawPath(linePen, m_titleShape);
             g.FillPath(Parameters.titleBrush, m_titleShape);

@@ -1,11 +1,5 @@
 using System;
-using HybridAutomaton.Functions;
-using HybridAutomaton.Expressions;
-using HybridAutomaton.Expressions.Operations;
 using System.Collections.Generic;
-using HybridAutomaton.Constraints;
-using HybridAutomaton.Constraints.Operations;
-using HybridAutomaton.Constraints.Comparisons;
 using Automaton.Extentions;
 
 namespace HybridAutomaton.Automaton
@@ -39,10 +33,10 @@ namespace HybridAutomaton.Automaton
         private string invariant(Location l)
         {
             // Roles are set before conversion because SimpleConstraint and ParamConstraint pick
-            // their output pattern from the role. The flow is emitted with the Guard pattern so
+            // their output pattern from the role. The flow is emitted with the rate pattern so
             // that a rate is multiplied by T2.
-            l.flow.constraint.Role = Constraint.RoleType.Guard;
-            l.invariant.constraint.Role = Constraint.RoleType.Invariant;
+            l.flow.constraint.Role = Constraint.RoleType.flow;
+            l.invariant.constraint.Role = Constraint.RoleType.invariant;
             var cl = new List<string>();
             // T1 is pinned to zero, so a flow guard of the form X2 = X1 + rate*T2 measures elapsed
             // time within the stay.
@@ -295,7 +289,7 @@ namespace HybridAutomaton.Automaton
             {
                 // Init conditions are emitted only for container locations. Simple locations add
                 // nothing.
-                l.init.constraint.Role = Constraint.RoleType.Init;
+                l.init.constraint.Role = Constraint.RoleType.init;
                 var initcon = convert(l.init.constraint);
                 // An empty init constraint produces a plain fact instead of a rule with an empty
                 // body.

@@ -1,9 +1,5 @@
 using System;
-using HybridAutomaton.Functions;
-using HybridAutomaton.Expressions;
-using HybridAutomaton.Expressions.Operations;
 using System.Collections.Generic;
-using HybridAutomaton.Constraints;
 using Automaton.Extentions;
 
 namespace HybridAutomaton.Automaton
@@ -22,7 +18,7 @@ namespace HybridAutomaton.Automaton
             return "";
         }
 
-        protected override string convert(Constraints.Operations.AndConstraint c)
+        protected override string convert(AndConstraint c)
         {
             var lc = base.convert(c.LeftConstraint);
             var rc = base.convert(c.RightConstraint);
@@ -31,7 +27,7 @@ namespace HybridAutomaton.Automaton
            if (lc == "" || rc == "") return lc+rc;
             return string.Format("({0},{1})", lc, rc);
         }
-        protected override string convert(Constraints.Operations.OrConstraint c)
+        protected override string convert(OrConstraint c)
         {
             var lc = base.convert(c.LeftConstraint);
             var rc = base.convert(c.RightConstraint);
@@ -47,7 +43,7 @@ namespace HybridAutomaton.Automaton
             return string.Format(System.Globalization.NumberFormatInfo.InvariantInfo, (value >= 0 ? "{0:G}" : "({0:G})"), value);
         }
 
-        protected override string convert(Constraints.Comparisons.SimpleConstraint c)
+        protected override string convert(SimpleConstraint c)
         {
             // Only a variable compared to a non-empty interval is converted. Every other
             // constraint becomes an empty string and is dropped by the And and Or handling.
@@ -55,7 +51,7 @@ namespace HybridAutomaton.Automaton
             var values = new List<string>();
             switch (c.Role)
             {
-                case Constraint.RoleType.Global: // global constrait, only left and right bound
+                case Constraint.RoleType.guard: // global constrait, only left and right bound
                     // A point interval becomes a single equality. Its bounds and openness are not
                     // checked.
                     if (c.RightExpression.Value.IsDouble)
@@ -74,11 +70,11 @@ namespace HybridAutomaton.Automaton
                         values.Add(string.Format("{{{0}{1}<{2}}}", convert(c.LeftExpression,true), (c.RightExpression.Value.RightSideIsOpen ? "" : "="), convertNumber(c.RightExpression.Value.MaxValue)));
                     }
                     break;
-                case Constraint.RoleType.Guard:
+                case Constraint.RoleType.flow:
                     var l = convert(c.LeftExpression);
                     if (c.RightExpression.Value.IsDouble)
                     {
-                        // The guard pattern reads as a rate, for example X2 = X1 + 3*T2. For a
+                        // The flow pattern reads as a rate, for example X2 = X1 + 3*T2. For a
                         // range it becomes two inequalities around X1 + rate*T2.
                         values.Add(string.Format("{{{0}2={0}1+{1}*T2}}", l, convertNumber(c.RightExpression.Value.MinValue)));
                         break;
@@ -92,7 +88,7 @@ namespace HybridAutomaton.Automaton
                         values.Add(string.Format("{{{0}2{1}<{0}1+{2}*T2}}", l, (c.RightExpression.Value.RightSideIsOpen ? "" : "="), convertNumber(c.RightExpression.Value.MaxValue)));
                     }
                     break;
-                case Constraint.RoleType.Invariant:
+                case Constraint.RoleType.invariant:
                     var li = convert(c.LeftExpression);
                     if (c.RightExpression.Value.IsDouble)
                     {
@@ -109,7 +105,7 @@ namespace HybridAutomaton.Automaton
                         values.Add(string.Format("{{{0}2{1}<{2}}}", li, (c.RightExpression.Value.RightSideIsOpen ? "" : "="), convertNumber(c.RightExpression.Value.MaxValue)));
                     }
                     break;
-                case Constraint.RoleType.Init:
+                case Constraint.RoleType.init:
                     var le = convert(c.LeftExpression);
                     if (c.RightExpression.Value.IsDouble)
                     {
@@ -128,7 +124,7 @@ namespace HybridAutomaton.Automaton
             }
             return values.ToCommaList();
         }
-        protected override string convert(Constraints.Comparisons.ParamConstraint c)
+        protected override string convert(ParamConstraint c)
         {
             if (!(c.LeftExpression is Variable)) throw new InvalidOperationException("left side must be variable");
             // This builds the operator from the comparison flags, so greater-or-equal becomes
@@ -137,11 +133,11 @@ namespace HybridAutomaton.Automaton
             string result;
             switch (c.Role)
             {
-                case Constraint.RoleType.Global: result = string.Format("{{{0}{1}{2}}}", convert(c.LeftExpression,true), op, convert(c.RightExpression,true)); break;
-                case Constraint.RoleType.Guard: result = string.Format("{{{0}2{1}{0}1+{2}*T2}}", convert(c.LeftExpression), op, convert(c.RightExpression,true)); break;
-                case Constraint.RoleType.Invariant: result = string.Format("{{{0}2{1}{2}}}", convert(c.LeftExpression), op, convert(c.RightExpression,true)); break;
+                case Constraint.RoleType.guard: result = string.Format("{{{0}{1}{2}}}", convert(c.LeftExpression,true), op, convert(c.RightExpression,true)); break;
+                case Constraint.RoleType.flow: result = string.Format("{{{0}2{1}{0}1+{2}*T2}}", convert(c.LeftExpression), op, convert(c.RightExpression,true)); break;
+                case Constraint.RoleType.invariant: result = string.Format("{{{0}2{1}{2}}}", convert(c.LeftExpression), op, convert(c.RightExpression,true)); break;
                 // The Init role writes the right side without suffixes, unlike the other roles.
-                case Constraint.RoleType.Init: result = string.Format("{{{0}{1}{2}}}", convert(c.LeftExpression), op, convert(c.RightExpression)); break;
+                case Constraint.RoleType.init: result = string.Format("{{{0}{1}{2}}}", convert(c.LeftExpression), op, convert(c.RightExpression)); break;
                 default: throw new InvalidOperationException("invalid constraint value type");
             }
 

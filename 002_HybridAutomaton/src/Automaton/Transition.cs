@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 using Automaton.Extentions;
-using Constraints;
 using HybridAutomaton.Extentions;
 
 namespace HybridAutomaton.Automaton
