@@ -536,6 +536,11 @@ namespace HybridAutomaton.Actions
             {
                 location().Father.removeChild(location());
             }
+            else
+            {
+                // the root has no father: as in undo, it leaves the LocationManager
+                LocationManager.GetInstance().removeLocation(location());
+            }
         }
 
         /// <summary>
@@ -1075,7 +1080,7 @@ namespace HybridAutomaton.Actions
             {
                 // A self-loop is already gone from the in-transitions after the out-transition
                 // loop, so it is removed only once.
-                m_removeTransitionActions.Add( new RemoveTransition( t, false ) );
+                m_removeTransitionActions.Add( new RemoveTransition( t, true ) );
             }
             
 
@@ -1135,7 +1140,7 @@ namespace HybridAutomaton.Actions
             }
             foreach (Transition t in new List<Transition>(location().inTransitions))
             {
-                m_removeTransitionActions.Add(new RemoveTransition(t, false));
+                m_removeTransitionActions.Add(new RemoveTransition(t, true));
             }
 
             if (location().Father != null)
@@ -1372,7 +1377,7 @@ namespace HybridAutomaton.Actions
     /// an action that moves an entity one the canvas
     /// </summary>
     [Description( "moving location" )]
-    public class DragEntity : ActionBase, IMouseAction, ICancelableAction
+    public class DragEntity : ActionBase, IMouseAction, ICancelableAction, IUndoableAction
     {
         private Point m_oldPosition;
         private Point m_newPosition;

@@ -250,7 +250,7 @@ namespace HybridAutomaton.Automaton
         protected override string convert(Transition t)
         {
             string newGlobalVars = variablesString("2", null);
-            (m_loc as ConcurrentLocation).unchangedVars(t).ForEach(s => newGlobalVars = newGlobalVars.Replace(s + "2", s + "1"));
+            (m_loc as ContainerLocation).unchangedVars(t).ForEach(s => newGlobalVars = newGlobalVars.Replace(s + "2", s + "1"));
             string cond = convert(t.guard.constraint);
             cond = (cond == "") ? "" : "," + cond;
             return string.Format("evolve({0},{1},{2},{3},Event,{4}):-Event in {5}{6}.",
