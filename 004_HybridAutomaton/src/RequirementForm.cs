@@ -264,7 +264,8 @@ namespace HybridAutomaton
                 else
                 {
                     filename = generateClpFile("pl");
-                    myProcess.StartInfo = new ProcessStartInfo(getExecutable("swiprolog"), string.Format("-O --nodebug -g assert(found(nothing)),[{0}],{1},assert(found(solution)),fail -t found(solution),halt(2);found(run),halt(1);halt(0)", filename, textBox1.Text));
+                    // the -g goal ends in success once every run is tried, so that the -t goal sets the exit status
+                    myProcess.StartInfo = new ProcessStartInfo(getExecutable("swiprolog"), string.Format("-O --nodebug -g (assert(found(nothing)),[{0}],{1},assert(found(solution)),fail;true) -t found(solution),halt(2);found(run),halt(1);halt(0)", filename, textBox1.Text));
                 }
                 myProcess.EnableRaisingEvents = true;
                 myProcess.StartInfo.CreateNoWindow = true;
