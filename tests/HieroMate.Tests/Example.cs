@@ -1,0 +1,54 @@
+using System.Windows.Forms;
+using HybridAutomaton;
+using HybridAutomaton.Actions;
+using HybridAutomaton.Automaton;
+using HybridAutomaton.ExpressionParser;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The automaton of the location-dialog issue: a concurrent root sys with variable X, a composed
+/// location aut in it, simple locations a (flow X'=1, invariant X&lt;=5) and b, and a transition
+/// a -&gt; b with event go and guard X&gt;=5 and X'=0.
+/// </summary>
+static class Example
+{
+    public static ConcurrentLocation sys;
+    public static ComposedLocation aut;
+    public static SimpleLocation a, b;
+    public static Transition go;
+
+    public static void Reset()
+    {
+        LocationManager.clear();
+        Manager.getInstance().clear();
+    }
+
+    public static Constraint Parse(string text, Constraint.RoleType role)
+    {
+        Constraint c = ConstraintParser.Parse(text);
+        c.Role = role;
+        return c;
+    }
+
+    public static void Build()
+    {
+        Reset();
+        sys = new ConcurrentLocation("sys", null);
+        sys.ownVariables = new[] { "X" };
+        aut = new ComposedLocation("aut", sys);
+        a = new SimpleLocation("a", aut);
+        b = new SimpleLocation("b", aut);
+        a.flow.constraint = Parse("X'=1", Constraint.RoleType.flow);
+        a.invariant.constraint = Parse("X<=5", Constraint.RoleType.invariant);
+        go = new Transition(a, b);
+        go.events = "go";
+        go.guard.constraint = Parse("X>=5 and X'=0", Constraint.RoleType.guard);
+    }
+
+    public static MouseEventArgs Mouse(int x, int y)
+    {
+        return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+    }
+}

@@ -1,0 +1,159 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using HybridAutomaton;
+using HybridAutomaton.Actions;
+using HybridAutomaton.Automaton;
+using Xunit;
+
+public class FormTests
+{
+    static T Find<T>(Control form, string name) where T : Control
+    {
+        return (T)form.Controls.Find(name, true).Single();
+    }
+
+    static object Call(object target, string method, params object[] args)
+    {
+        return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+    }
+
+    [Fact]
+    public void TheEmptyCanvasOffersARootLocation()
+    {
+        Example.Reset();
+        using (MainForm main = new MainForm())
+        {
+            Assert.Equal("HieroMate", main.Text);
+            ContextMenuStrip menu = main.Controls.OfType<PaintArea>().Single().ContextMenuStrip;
+            CancelEventArgs opening = new CancelEventArgs();
+            Call(main, "paintAreaContex_Opening", menu, opening);
+            Assert.False(opening.Cancel);
+            Assert.Equal(new[] { "HieroMate", "", "Add Concurrent Location", "Add Composed Location" },
+                menu.Items.Cast<ToolStripItem>().Select(i => i.Text ?? "").ToArray());
+
+            // once there is a root the empty canvas offers nothing
+            new ConcurrentLocation("sys", null).X = 400;
+            Paint(main.Controls.OfType<PaintArea>().Single());
+            Call(main, "paintAreaContex_Opening", menu, opening);
+            Assert.True(opening.Cancel);
+        }
+    }
+
+    [Fact]
+    public void TheLocationDialogCreatesTheRootWithItsVariable()
+    {
+        Example.Reset();
+        CreateLocation create = new CreateConcurrentLocation(null);
+        using (LocationPropertyForm dialog = new LocationPropertyForm(create, false))
+        {
+            dialog.Show();
+            Find<TextBox>(dialog, "m_nameBox").Text = "sys";
+            Find<TextBox>(dialog, "m_variableBox").Text = "X";
+            Find<Button>(dialog, "m_addVariableButton").PerformClick();
+            Find<TextBox>(dialog, "m_initBox").Text = "X=0";
+            Find<Button>(dialog, "m_okButton").PerformClick();
+            Assert.Equal(DialogResult.OK, dialog.DialogResult);
+        }
+        create.execute();
+        ContainerLocation root = LocationManager.GetInstance().rootLocation;
+        Assert.Equal("sys", root.name);
+        Assert.Equal(new[] { "X" }, root.ownVariables.ToArray());
+        Assert.Equal(Constraint.RoleType.init, root.init.constraint.Role);
+        Assert.Equal("init(sys,[X],[]):-{X=0}.", LocationManager.GetInstance().ToCLP().Single(l => l.StartsWith("init(sys")));
+    }
+
+    [Fact]
+    public void EditingALocationShowsItsValuesAndIsUndoneAndRedone()
+    {
+        Example.Build();
+        Example.a.Active = true;
+        EditLocation edit = new EditLocation();
+        using (LocationPropertyForm dialog = new LocationPropertyForm(edit, false))
+        {
+            dialog.Show();
+            Assert.Equal("X'=1", Find<TextBox>(dialog, "m_flowBox").Text);
+            Assert.Equal("X<=5", Find<TextBox>(dialog, "m_invariantBox").Text);
+            Assert.Equal("X", Find<TextBox>(dialog, "m_inheritedBox").Text);
+            TextBox[] boxes = Find<Panel>(dialog, "m_transitionsPanel").Controls.OfType<TextBox>().ToArray();
+            Assert.Equal("go", boxes[0].Text);
+            Assert.Equal(Example.go.guard.constraint.ToString(), boxes[1].Text);
+
+            boxes[0].Text = "go,stop";
+            boxes[1].Text = "X>=3";
+            Find<TextBox>(dialog, "m_nameBox").Text = "first";
+            Find<Button>(dialog, "m_okButton").PerformClick();
+            Assert.Equal(DialogResult.OK, dialog.DialogResult);
+        }
+        edit.execute();
+        Assert.Equal("first", Example.a.name);
+        Assert.Equal("go,stop", Example.go.events);
+        Assert.Equal("X>=3", Example.go.guard.constraint.ToString());
+
+        Assert.Equal("editing location", Manager.getInstance().undoString());
+        Manager.getInstance().undo();
+        Assert.Equal("a", Example.a.name);
+        Assert.Equal("go", Example.go.events);
+        Assert.Equal("X>=5  and  X'=0", Example.go.guard.constraint.ToString());
+        Manager.getInstance().redo();
+        Assert.Equal("X>=3", Example.go.guard.constraint.ToString());
+    }
+
+    [Fact]
+    public void TheHyTechBackendLocksWhatWouldMakeTheAutomatonNonFlat()
+    {
+        Example.Build();
+        Example.a.Active = true;
+        using (LocationPropertyForm simple = new LocationPropertyForm(new EditLocation(), true))
+        {
+            Assert.True(Find<TextBox>(simple, "m_initBox").ReadOnly);
+            Assert.False(Find<TextBox>(simple, "m_flowBox").ReadOnly);
+        }
+        Example.aut.Active = true;
+        using (LocationPropertyForm container = new LocationPropertyForm(new EditLocation(), true))
+        {
+            Assert.False(Find<TextBox>(container, "m_initBox").ReadOnly);
+            Assert.True(Find<TextBox>(container, "m_flowBox").ReadOnly);
+            Assert.True(Find<TextBox>(container, "m_invariantBox").ReadOnly);
+        }
+    }
+
+    static Exception Paint(PaintArea area)
+    {
+        using (Bitmap bitmap = new Bitmap(800, 600))
+        using (Graphics g = Graphics.FromImage(bitmap))
+        {
+            Call(area, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 800, 600)));
+        }
+        return area.getError();
+    }
+
+    [Fact]
+    public void TheCanvasDrawsTheAutomatonAndKeepsADrawingError()
+    {
+        Example.Build();
+        using (PaintArea area = new PaintArea())
+        {
+            Assert.Null(Paint(area));
+            Assert.NotEqual(0, Example.aut.Width);
+            Assert.Same(Example.a, LocationManager.GetInstance().locationAt(new Point(Example.a.X + 5, Example.a.Y + 5)));
+
+            Example.b.drawer = null;
+            Assert.IsType<NullReferenceException>(Paint(area));
+        }
+    }
+
+    [Fact]
+    public void TheCodeViewShowsTheGeneratedProgram()
+    {
+        Example.Build();
+        using (OutputForm output = new OutputForm(false))
+        {
+            Assert.True(output.ok());
+            Assert.Equal(LocationManager.GetInstance().ToCLP(), output.Controls.OfType<TextBox>().Single().Lines);
+        }
+    }
+}
