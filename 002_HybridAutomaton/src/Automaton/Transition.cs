@@ -236,17 +236,40 @@ namespace HybridAutomaton.Automaton
                 m_path = new System.Drawing.Drawing2D.GraphicsPath();
                 m_path.AddCurve(points.ToArray());
                 System.Drawing.Drawing2D.GraphicsPath tmp = (System.Drawing.Drawing2D.GraphicsPath)m_path.Clone();
-                // The 15-pixel pen widens the hit region so that clicks near the thin curve still
-                // select it.
+                // The hit region is the curve widened to 15 pixels, so that clicks near the thin
+                // curve still select it.
                 Pen pen = new Pen(Color.Black, 15);
                 if (!zeroLength)
                 {
-                    tmp.Widen(pen);
+                    tmp = widened(tmp, pen.Width);
                 }
                 region = new Region(tmp);
                 label_position = getLabelPosition(g);
                 m_dirty = false;
             }
+        }
+
+        /// <summary>
+        /// The path widened to the given width, as quadrilaterals around the segments of the
+        /// flattened path: Mono's GDI+ does not implement GraphicsPath.Widen.
+        /// </summary>
+        private static System.Drawing.Drawing2D.GraphicsPath widened(System.Drawing.Drawing2D.GraphicsPath path, float width)
+        {
+            System.Drawing.Drawing2D.GraphicsPath flat = (System.Drawing.Drawing2D.GraphicsPath)path.Clone();
+            flat.Flatten();
+            PointF[] p = flat.PathPoints;
+            System.Drawing.Drawing2D.GraphicsPath result = new System.Drawing.Drawing2D.GraphicsPath(System.Drawing.Drawing2D.FillMode.Winding);
+            for (int i = 1; i < p.Length; i++)
+            {
+                double length = Math.Sqrt((p[i].X - p[i - 1].X) * (p[i].X - p[i - 1].X) + (p[i].Y - p[i - 1].Y) * (p[i].Y - p[i - 1].Y));
+                if (length == 0)
+                    continue;
+                float nx = (float)((p[i - 1].Y - p[i].Y) * width / 2 / length);
+                float ny = (float)((p[i].X - p[i - 1].X) * width / 2 / length);
+                result.AddPolygon(new PointF[] { new PointF(p[i - 1].X + nx, p[i - 1].Y + ny), new PointF(p[i].X + nx, p[i].Y + ny),
+                                                 new PointF(p[i].X - nx, p[i].Y - ny), new PointF(p[i - 1].X - nx, p[i - 1].Y - ny) });
+            }
+            return result;
         }
 
         public void draw(Graphics g)
