@@ -19,6 +19,16 @@ namespace HybridAutomaton
             m_path = null;
         }
 
+        /// <summary>
+        /// Mono's Refresh does not paint the child controls at once: the canvas is painted here, so
+        /// that hit tests and getError after a Refresh see the automaton as drawn.
+        /// </summary>
+        public override void Refresh()
+        {
+            base.Refresh();
+            paintArea.Update();
+        }
+
         /****************************************************************
          *                                                              *
          * Event Handling                                               *
