@@ -512,9 +512,10 @@ namespace HybridAutomaton
             {
                 textBox1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
                 tabControl1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
+                // narrowed before the box is hidden: Mono re-anchors a hidden control without moving it
+                ClientSize = new Size(tabControl1.Location.X + tabControl1.Width + 12, ClientSize.Height);
                 textBox2.Hide();
                 button1.Hide();
-                ClientSize = new Size(tabControl1.Location.X + tabControl1.Width + 12, ClientSize.Height);
                 textBox1.Anchor = textBox1.Anchor | AnchorStyles.Right;
                 tabControl1.Anchor = tabControl1.Anchor | AnchorStyles.Right;
             }
