@@ -30,6 +30,7 @@ namespace HybridAutomaton
             this.m_codeBox.ScrollBars = System.Windows.Forms.ScrollBars.Both;
             this.m_codeBox.WordWrap = false;
             this.m_codeBox.TabIndex = 0;
+            this.m_codeBox.TabStop = false;
             // 
             // OutputForm
             // 

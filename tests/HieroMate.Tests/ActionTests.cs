@@ -91,9 +91,21 @@ public class ActionTests
     }
 
     [Fact]
-    public void TransitionsAndAnchorPointsAreRemoved()
+    public void TransitionsAreFoundUnderTheMouseAndRemoved()
     {
         Example.Build();
+        Example.b.X = 300;
+        RectangleF drawn;
+        using (Bitmap bitmap = new Bitmap(1000, 800))
+        using (Graphics g = Graphics.FromImage(bitmap))
+        {
+            Example.sys.draw(g);
+            drawn = Example.go.region.GetBounds(g);
+        }
+        // the curve runs through the middle of what it covers
+        LM.determineActiveTransition(new Point((int)(drawn.X + drawn.Width / 2), (int)(drawn.Y + drawn.Height / 2)));
+        Assert.Same(Example.go, LM.activeTransition);
+
         new AddAnchor(Example.go, new Point(300, 300));
         AnchorPoint anchor = Example.go.getAnchorPoint(new Point(295, 295));
         Assert.NotNull(anchor);

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using HybridAutomaton;
 using HybridAutomaton.Actions;
@@ -45,6 +46,11 @@ static class Example
         go = new Transition(a, b);
         go.events = "go";
         go.guard.constraint = Parse("X>=5 and X'=0", Constraint.RoleType.guard);
+    }
+
+    public static T Find<T>(Control form, string name) where T : Control
+    {
+        return (T)form.Controls.Find(name, true).First();
     }
 
     public static MouseEventArgs Mouse(int x, int y)

@@ -11,11 +11,6 @@ using Xunit;
 
 public class FormTests
 {
-    static T Find<T>(Control form, string name) where T : Control
-    {
-        return (T)form.Controls.Find(name, true).Single();
-    }
-
     static object Call(object target, string method, params object[] args)
     {
         return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
@@ -44,6 +39,22 @@ public class FormTests
     }
 
     [Fact]
+    public void RefreshDrawsTheCanvasAtOnceSoThatADrawingErrorIsSeen()
+    {
+        Example.Build();
+        using (MainForm main = new MainForm())
+        {
+            main.Show();
+            Application.DoEvents();
+            PaintArea canvas = main.Controls.OfType<PaintArea>().Single();
+            Assert.Null(canvas.getError());
+            Example.b.drawer = null;
+            main.Refresh();
+            Assert.IsType<NullReferenceException>(canvas.getError());
+        }
+    }
+
+    [Fact]
     public void TheLocationDialogCreatesTheRootWithItsVariable()
     {
         Example.Reset();
@@ -51,11 +62,11 @@ public class FormTests
         using (LocationPropertyForm dialog = new LocationPropertyForm(create, false))
         {
             dialog.Show();
-            Find<TextBox>(dialog, "m_nameBox").Text = "sys";
-            Find<TextBox>(dialog, "m_variableBox").Text = "X";
-            Find<Button>(dialog, "m_addVariableButton").PerformClick();
-            Find<TextBox>(dialog, "m_initBox").Text = "X=0";
-            Find<Button>(dialog, "m_okButton").PerformClick();
+            Example.Find<TextBox>(dialog, "m_nameBox").Text = "sys";
+            Example.Find<TextBox>(dialog, "m_variableBox").Text = "X";
+            Example.Find<Button>(dialog, "m_addVariableButton").PerformClick();
+            Example.Find<TextBox>(dialog, "m_initBox").Text = "X=0";
+            Example.Find<Button>(dialog, "m_okButton").PerformClick();
             Assert.Equal(DialogResult.OK, dialog.DialogResult);
         }
         create.execute();
@@ -75,17 +86,17 @@ public class FormTests
         using (LocationPropertyForm dialog = new LocationPropertyForm(edit, false))
         {
             dialog.Show();
-            Assert.Equal("X'=1", Find<TextBox>(dialog, "m_flowBox").Text);
-            Assert.Equal("X<=5", Find<TextBox>(dialog, "m_invariantBox").Text);
-            Assert.Equal("X", Find<TextBox>(dialog, "m_inheritedBox").Text);
-            TextBox[] boxes = Find<Panel>(dialog, "m_transitionsPanel").Controls.OfType<TextBox>().ToArray();
+            Assert.Equal("X'=1", Example.Find<TextBox>(dialog, "m_flowBox").Text);
+            Assert.Equal("X<=5", Example.Find<TextBox>(dialog, "m_invariantBox").Text);
+            Assert.Equal("X", Example.Find<TextBox>(dialog, "m_inheritedBox").Text);
+            TextBox[] boxes = Example.Find<Panel>(dialog, "m_transitionsPanel").Controls.OfType<TextBox>().ToArray();
             Assert.Equal("go", boxes[0].Text);
             Assert.Equal(Example.go.guard.constraint.ToString(), boxes[1].Text);
 
             boxes[0].Text = "go,stop";
             boxes[1].Text = "X>=3";
-            Find<TextBox>(dialog, "m_nameBox").Text = "first";
-            Find<Button>(dialog, "m_okButton").PerformClick();
+            Example.Find<TextBox>(dialog, "m_nameBox").Text = "first";
+            Example.Find<Button>(dialog, "m_okButton").PerformClick();
             Assert.Equal(DialogResult.OK, dialog.DialogResult);
         }
         edit.execute();
@@ -109,15 +120,15 @@ public class FormTests
         Example.a.Active = true;
         using (LocationPropertyForm simple = new LocationPropertyForm(new EditLocation(), true))
         {
-            Assert.True(Find<TextBox>(simple, "m_initBox").ReadOnly);
-            Assert.False(Find<TextBox>(simple, "m_flowBox").ReadOnly);
+            Assert.True(Example.Find<TextBox>(simple, "m_initBox").ReadOnly);
+            Assert.False(Example.Find<TextBox>(simple, "m_flowBox").ReadOnly);
         }
         Example.aut.Active = true;
         using (LocationPropertyForm container = new LocationPropertyForm(new EditLocation(), true))
         {
-            Assert.False(Find<TextBox>(container, "m_initBox").ReadOnly);
-            Assert.True(Find<TextBox>(container, "m_flowBox").ReadOnly);
-            Assert.True(Find<TextBox>(container, "m_invariantBox").ReadOnly);
+            Assert.False(Example.Find<TextBox>(container, "m_initBox").ReadOnly);
+            Assert.True(Example.Find<TextBox>(container, "m_flowBox").ReadOnly);
+            Assert.True(Example.Find<TextBox>(container, "m_invariantBox").ReadOnly);
         }
     }
 

@@ -12,11 +12,6 @@ using Xunit;
 
 public class VerifyTests
 {
-    static T Find<T>(Control form, string name) where T : Control
-    {
-        return (T)form.Controls.Find(name, true).First();
-    }
-
     static object Field(object target, string name)
     {
         return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
@@ -42,7 +37,7 @@ public class VerifyTests
         {
             form.Show();
             Tick(form, location);
-            Find<Button>(form, "m_checkButton").PerformClick();
+            Example.Find<Button>(form, "m_checkButton").PerformClick();
             Stopwatch watch = Stopwatch.StartNew();
             while ((bool)Field(form, "running") && watch.Elapsed.TotalSeconds < 60)
             {
@@ -50,7 +45,9 @@ public class VerifyTests
                 System.Threading.Thread.Sleep(20);
             }
             Application.DoEvents();
-            return Find<TextBox>(form, "textBox2").Text;
+            TextBox output = Example.Find<TextBox>(form, "textBox2");
+            Assert.True(output.Visible && output.Right <= form.ClientSize.Width, "the output lies outside the window");
+            return output.Text;
         }
     }
 
@@ -82,15 +79,15 @@ public class VerifyTests
         {
             form.Show();
             Tick(form, "b");
-            Find<Button>(form, "addButton").PerformClick();
+            Example.Find<Button>(form, "addButton").PerformClick();
             Tick(form, "a");
-            string both = Find<TextBox>(form, "textBox1").Text;
+            string both = Example.Find<TextBox>(form, "textBox1").Text;
             Assert.Equal(2, Requirements(form).Count);
 
             // Not Reachable on the first tab puts its requirement last
             ComboBox first = form.Controls.Find("comboBox1", true).Single() as ComboBox;
             first.SelectedIndex = 1;
-            text = Find<TextBox>(form, "textBox1").Text;
+            text = Example.Find<TextBox>(form, "textBox1").Text;
             Assert.NotEqual(both, text);
             Assert.EndsWith("Aut_Child=b)),Parameters=[],runmodel(Q,Parameters,Combination),assert(found(run))", text);
             form.exportToFile(file);
@@ -104,7 +101,7 @@ public class VerifyTests
             Assert.True(requirements[0].isCheckedByName("b", "aut"));
             Assert.False(requirements[0].reachable);
             Assert.True(requirements[1].isCheckedByName("a", "aut"));
-            Assert.Equal(text, Find<TextBox>(form, "textBox1").Text);
+            Assert.Equal(text, Example.Find<TextBox>(form, "textBox1").Text);
             TreeNode b = form.Controls.Find("treeView", true).OfType<TreeView>().First().Nodes[0].Nodes[0].Nodes[1];
             Assert.Equal("b", b.Text);
             Assert.True(b.Checked);
