@@ -132,10 +132,10 @@ public class FormTests
         }
     }
 
-    static Exception Paint(PaintArea area)
+    static Exception Paint(PaintArea area, Bitmap bitmap = null)
     {
-        using (Bitmap bitmap = new Bitmap(800, 600))
-        using (Graphics g = Graphics.FromImage(bitmap))
+        using (Bitmap own = new Bitmap(800, 600))
+        using (Graphics g = Graphics.FromImage(bitmap ?? own))
         {
             Call(area, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 800, 600)));
         }
@@ -146,10 +146,19 @@ public class FormTests
     public void TheCanvasDrawsTheAutomatonAndKeepsADrawingError()
     {
         Example.Build();
+        Example.sys.X = 100;
+        Example.sys.Y = 100;
         using (PaintArea area = new PaintArea())
+        using (Bitmap bitmap = new Bitmap(800, 600))
         {
-            Assert.Null(Paint(area));
-            Assert.NotEqual(0, Example.aut.Width);
+            Paint(area);
+            using (Graphics g = Graphics.FromImage(bitmap))
+                g.Clear(Color.White);
+            Assert.Null(Paint(area, bitmap));
+            // the frame of a location is drawn over its white filling
+            Rectangle frame = Example.aut.Rect;
+            Assert.True(bitmap.GetPixel(frame.X + 10, frame.Bottom).R < 128
+                     || bitmap.GetPixel(frame.X + 10, frame.Bottom - 1).R < 128, "no frame");
             Assert.Same(Example.a, LocationManager.GetInstance().locationAt(new Point(Example.a.X + 5, Example.a.Y + 5)));
 
             Example.b.drawer = null;
