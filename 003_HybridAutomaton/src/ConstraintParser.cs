@@ -155,16 +155,19 @@ namespace HybridAutomaton.ExpressionParser
 
         private Interval interval()
         {
-            if (peek() != "[" && peek() != "]")
-                throw error("'[' or ']'");
-            bool leftOpen = tokens[index++] == "]";
+            bool leftOpen = bracket() == "]";
             double min = bound();
             expect(",");
             double max = bound();
+            bool rightOpen = bracket() == "[";
+            return new Interval(leftOpen, rightOpen, min, max);
+        }
+
+        private string bracket()
+        {
             if (peek() != "[" && peek() != "]")
                 throw error("'[' or ']'");
-            bool rightOpen = tokens[index++] == "[";
-            return new Interval(leftOpen, rightOpen, min, max);
+            return tokens[index++];
         }
 
         private double bound()
@@ -172,9 +175,11 @@ namespace HybridAutomaton.ExpressionParser
             bool negative = peek() == "-";
             if (negative)
                 index++;
-            double value = peek() == "inf" ? double.PositiveInfinity : number();
+            double value = double.PositiveInfinity;
             if (peek() == "inf")
                 index++;
+            else
+                value = number();
             return negative ? -value : value;
         }
 
