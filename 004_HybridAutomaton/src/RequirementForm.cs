@@ -189,6 +189,7 @@ namespace HybridAutomaton
                 RequirementNode requirement = treeview.Tag as RequirementNode;
                 requirement.checkByName(e.Node.Text, container, !requirement.isCheckedByName(e.Node.Text, container));
                 updateChecking(requirement, treeview.Nodes);
+                updateRequirement();
             }
         }
 
@@ -253,19 +254,30 @@ namespace HybridAutomaton
             }
             else
             {
+                string executable;
+                try
+                {
+                    executable = getExecutable(m_flat ? "hytech" : "swiprolog");
+                }
+                catch (IOException ex)
+                {
+                    MessageBox.Show(ex.Message, "Problem", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
                 textBox2.Clear();
 
                 myProcess = new Process();
                 if (m_flat)
                 {
                     filename = string.Format("{0}\\{1}.ecl", System.IO.Directory.GetCurrentDirectory(), generateClpFile());
-                    myProcess.StartInfo = new ProcessStartInfo(getExecutable("hytech"), string.Format("\"{0}\"", filename));
+                    myProcess.StartInfo = new ProcessStartInfo(executable, string.Format("\"{0}\"", filename));
                 }
                 else
                 {
                     filename = generateClpFile("pl");
-                    // the -g goal ends in success once every run is tried, so that the -t goal sets the exit status
-                    myProcess.StartInfo = new ProcessStartInfo(getExecutable("swiprolog"), string.Format("-O --nodebug -g (assert(found(nothing)),[{0}],{1},assert(found(solution)),fail;true) -t found(solution),halt(2);found(run),halt(1);halt(0)", filename, textBox1.Text));
+                    // the -g goal ends in success once every run is tried, so that the -t goal sets the exit status;
+                    // it is quoted, as a requirement may hold spaces ("\+ (...)")
+                    myProcess.StartInfo = new ProcessStartInfo(executable, string.Format("-O --nodebug -g \"(assert(found(nothing)),[{0}],{1},assert(found(solution)),fail;true)\" -t found(solution),halt(2);found(run),halt(1);halt(0)", filename, textBox1.Text));
                 }
                 myProcess.EnableRaisingEvents = true;
                 myProcess.StartInfo.CreateNoWindow = true;
@@ -292,6 +304,8 @@ namespace HybridAutomaton
         void p_Exited(object sender, EventArgs e)
         {
             Action saf = new Action(p_Exited_safe);
+            // the footer comes after the last output line
+            myProcess.WaitForExit();
             try
             {
                 Invoke(saf);

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using HybridAutomaton;
@@ -51,6 +53,28 @@ static class Example
     public static T Find<T>(Control form, string name) where T : Control
     {
         return (T)form.Controls.Find(name, true).First();
+    }
+
+    /// <summary>
+    /// Runs act and closes each message box it shows; returns their captions.
+    /// </summary>
+    public static List<string> MessageBoxes(Action act)
+    {
+        List<string> captions = new List<string>();
+        using (Timer timer = new Timer { Interval = 200 })
+        {
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                {
+                    captions.Add(box.Text);
+                    box.Close();
+                }
+            };
+            timer.Start();
+            act();
+        }
+        return captions;
     }
 
     public static MouseEventArgs Mouse(int x, int y)

@@ -10,8 +10,30 @@ using HybridAutomaton.Automaton;
 using Microsoft.Win32;
 using Xunit;
 
-public class VerifyTests
+/// <summary>
+/// The Verify window, with Options &gt; Path to SWI and Path to HyTech set as the README says.
+/// </summary>
+public class VerifyTests : IDisposable
 {
+    static readonly string[] Programs = { "swiprolog", "hytech" };
+    readonly RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\HieroMate");
+    readonly object[] old;
+
+    public VerifyTests()
+    {
+        old = Programs.Select(p => key.GetValue(p)).ToArray();
+        key.SetValue("swiprolog", "/usr/bin/swipl");
+        key.SetValue("hytech", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/hytech.exe")));
+    }
+
+    public void Dispose()
+    {
+        for (int i = 0; i < Programs.Length; i++)
+        {
+            if (old[i] == null) key.DeleteValue(Programs[i], false); else key.SetValue(Programs[i], old[i]);
+        }
+    }
+
     static object Field(object target, string name)
     {
         return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
@@ -22,21 +44,42 @@ public class VerifyTests
         return (List<RequirementNode>)Field(form, "m_requirements");
     }
 
-    static void Tick(RequirementForm form, string location)
+    static TreeNode Node(TreeNodeCollection nodes, string text)
     {
-        Requirements(form).Last().checkByName(location, "aut", true);
-        form.GetType().GetMethod("updateRequirement", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+        return nodes.Cast<TreeNode>().Select(n => n.Text == text ? n : Node(n.Nodes, text)).FirstOrDefault(n => n != null);
     }
 
     /// <summary>
-    /// Runs Check as a user does, with Options &gt; Path to SWI set, and returns the output shown.
+    /// Clicks the box of a location on the tab shown: the tree view ticks it, then reports the click.
     /// </summary>
-    static string Check(string location)
+    static void Click(RequirementForm form, string location)
     {
-        using (RequirementForm form = new RequirementForm(false))
+        TreeView tree = Example.Find<TabControl>(form, "tabControl1").SelectedTab.Controls.OfType<TreeView>().Single();
+        TreeNode node = Node(tree.Nodes, location);
+        node.Checked = !node.Checked;
+        form.GetType().GetMethod("treeView1_NodeMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(form, new object[] { tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0) });
+    }
+
+    static void NotReachable(RequirementForm form)
+    {
+        Example.Find<TabControl>(form, "tabControl1").SelectedTab.Controls.OfType<ComboBox>().Single().SelectedIndex = 1;
+    }
+
+    static void Plus(RequirementForm form)
+    {
+        Example.Find<TabControl>(form, "tabControl1").SelectedTab.Controls.Find("addButton", false).OfType<Button>().Single().PerformClick();
+    }
+
+    /// <summary>
+    /// Opens Verify..., lets choose tick and choose as a user does, runs Check and returns the output shown.
+    /// </summary>
+    static string Check(Action<RequirementForm> choose, bool flat = false)
+    {
+        using (RequirementForm form = new RequirementForm(flat))
         {
             form.Show();
-            Tick(form, location);
+            choose(form);
             Example.Find<Button>(form, "m_checkButton").PerformClick();
             Stopwatch watch = Stopwatch.StartNew();
             while ((bool)Field(form, "running") && watch.Elapsed.TotalSeconds < 60)
@@ -55,18 +98,84 @@ public class VerifyTests
     public void CheckRunsSwiPrologOnTheRequirement()
     {
         Example.Build();
-        RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\HieroMate");
-        object old = key.GetValue("swiprolog");
-        key.SetValue("swiprolog", "/usr/bin/swipl");
-        try
+        Assert.Contains("Solution found.", Check(f => Click(f, "b")));
+        Assert.Contains("No run found.", Check(f => Click(f, "a")));
+    }
+
+    [Fact]
+    public void TheRequirementFollowsEveryClick()
+    {
+        Example.Build();
+        Assert.Contains("No run found.", Check(f => { Click(f, "b"); Click(f, "b"); Click(f, "a"); }));
+    }
+
+    [Fact]
+    public void AComposedRootIsMatched()
+    {
+        Example.Reset();
+        ComposedLocation top = new ComposedLocation("top", null);
+        top.ownVariables = new[] { "Z" };
+        top.init.constraint = Example.Parse("Z=3", Constraint.RoleType.init);
+        SimpleLocation off = new SimpleLocation("off", top);
+        off.flow.constraint = Example.Parse("Z'=-1", Constraint.RoleType.flow);
+        off.invariant.constraint = Example.Parse("Z>=0", Constraint.RoleType.invariant);
+        ConcurrentLocation on = new ConcurrentLocation("on", top);
+        SimpleLocation h1 = new SimpleLocation("h1", new ComposedLocation("heat", on));
+        h1.flow.constraint = Example.Parse("Z'=2", Constraint.RoleType.flow);
+        h1.invariant.constraint = Example.Parse("Z<=20", Constraint.RoleType.invariant);
+        Transition start = new Transition(off, on);
+        start.events = "start";
+        start.guard.constraint = Example.Parse("Z<=1", Constraint.RoleType.guard);
+        Assert.Contains("Solution found.", Check(f => Click(f, "h1")));
+    }
+
+    [Fact]
+    public void AlternativesShareOneSlot()
+    {
+        Example.Build();
+        Assert.True(Example.aut.addAlternative((Location)Example.aut.Clone()));
+        Assert.Contains("Solution found.", Check(f => Click(f, "b")));
+    }
+
+    [Fact]
+    public void EveryTabIsARequirement()
+    {
+        Example.Build();
+        Assert.Contains("Found a run but no solution.", Check(f => { Click(f, "b"); Plus(f); Click(f, "a"); }));
+        Assert.Contains("Solution found.", Check(f => { Click(f, "b"); Plus(f); Click(f, "b"); }));
+    }
+
+    [Fact]
+    public void NotReachableNegatesTheRequirement()
+    {
+        Example.Build();
+        Assert.Contains("Solution found.", Check(f => { Click(f, "a"); NotReachable(f); }));
+        Assert.Contains("Found a run but no solution.", Check(f => { Click(f, "b"); NotReachable(f); }));
+    }
+
+    [Fact]
+    public void TheVerdictComesAfterTheOutput()
+    {
+        Example.Build();
+        string output = Check(f => Click(f, "b"), true);
+        Assert.True(output.IndexOf("Final region: (loc[aut]=b)") < output.IndexOf("Ended after"), output);
+    }
+
+    [Fact]
+    public void CheckWithoutAPathSaysSoAndWritesNothing()
+    {
+        Example.Build();
+        key.DeleteValue("swiprolog");
+        string[] files = Directory.GetFiles(".");
+        using (RequirementForm form = new RequirementForm(false))
         {
-            Assert.Contains("Solution found.", Check("b"));
-            Assert.Contains("No run found.", Check("a"));
+            form.Show();
+            List<string> boxes = Example.MessageBoxes(() => Example.Find<Button>(form, "m_checkButton").PerformClick());
+            Assert.Equal(new[] { "Problem" }, boxes);
+            Assert.False(form.IsDisposed);
+            Assert.Equal("Check", Example.Find<Button>(form, "m_checkButton").Text);
         }
-        finally
-        {
-            if (old == null) key.DeleteValue("swiprolog"); else key.SetValue("swiprolog", old);
-        }
+        Assert.Equal(files, Directory.GetFiles("."));
     }
 
     [Fact]
@@ -78,9 +187,9 @@ public class VerifyTests
         using (RequirementForm form = new RequirementForm(false))
         {
             form.Show();
-            Tick(form, "b");
-            Example.Find<Button>(form, "addButton").PerformClick();
-            Tick(form, "a");
+            Click(form, "b");
+            Plus(form);
+            Click(form, "a");
             string both = Example.Find<TextBox>(form, "textBox1").Text;
             Assert.Equal(2, Requirements(form).Count);
 
@@ -89,7 +198,7 @@ public class VerifyTests
             first.SelectedIndex = 1;
             text = Example.Find<TextBox>(form, "textBox1").Text;
             Assert.NotEqual(both, text);
-            Assert.EndsWith("Aut_Child=b)),Parameters=[],runmodel(Q,Parameters,Combination),assert(found(run))", text);
+            Assert.EndsWith("Aut_Child=b)),Parameters=[],runmodel(Q1,Parameters,Combination1),assert(found(run)))", text);
             form.exportToFile(file);
         }
         using (RequirementForm form = new RequirementForm(false))

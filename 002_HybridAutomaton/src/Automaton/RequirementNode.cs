@@ -130,39 +130,41 @@ namespace HybridAutomaton.Automaton
 
       /// <summary>
       /// Hierarchical form: each checked container binds Name=(name,[child states]), and unchecked
-      /// children become "_".
+      /// children become "_". The root binds S instead; each requirement replaces the test/2
+      /// clause and has its own Q and Combination, and the whole text is wrapped in \+ (...) when
+      /// the requirement is unreachable.
       /// </summary>
       public string toCLPHier(string postfix)
       {
-         List<string> result = new List<string>();
          if (m_father == null) {
-            List<string> stateList = new List<string>();
-            List<string> result2 = new List<string>();
-            foreach (RequirementNode childnode in this.Children) {
-               if (!childnode.isChecked())
-                  stateList.Add("_");
-               else {
-                  stateList.Add(childnode.Name.makeFirstCapital());
-                  result2.Add(childnode.toCLPHier(postfix));
-               }
-            }
-            result2.Insert(0, string.Format("S=({0},[{1}])", m_location.name, stateList.ToCommaList()));
-            result.Add(string.Format("assert(test(S,V):-({0}))", result2.ToCommaList()));
-            result.Add(string.Format("Parameters=[{0}],runmodel(Q,Parameters,Combination),assert(found(run))",
-               m_location.ownVariables.FindAll(s => s.StartsWith("Param")).ToCommaList()));
-         } else if (m_location is ConcurrentLocation && isChecked()) {
+            List<string> result = new List<string>();
+            result.Add(string.Format("retractall(test(_,_)),assert(test(S,V):-({0}))", toCLPHier(postfix, "S")));
+            result.Add(string.Format("Parameters=[{0}],runmodel(Q{1},Parameters,Combination{1}),assert(found(run))",
+               m_location.ownVariables.FindAll(s => s.StartsWith("Param")).ToCommaList(), postfix));
+            return string.Format(m_reachable ? "{0}" : "\\+ ({0})", result.ToCommaList());
+         }
+         return isChecked() ? toCLPHier(postfix, m_location.name.makeFirstCapital()) : "";
+      }
+
+      private string toCLPHier(string postfix, string state)
+      {
+         List<string> result = new List<string>();
+         if (m_location is ConcurrentLocation) {
+            // as in stateList, a group of alternatives has one slot: the checked one's, else "_"
             List<String> stateList = new List<String>();
+            List<Location> alreadyConsidered = new List<Location>();
             foreach (RequirementNode childnode in this.Children) {
-               if (!childnode.isChecked())
-                  stateList.Add("_");
-               else {
-                  stateList.Add(childnode.Name.makeFirstCapital());
-                  result.Add(childnode.toCLPHier(postfix));
+               if (!alreadyConsidered.Contains(childnode.m_location)) {
+                  alreadyConsidered.AddRange(childnode.m_location.alternatives());
+                  RequirementNode checkedNode = m_children.Find(c => c.isChecked() && (c == childnode || childnode.m_location.alternatives().Contains(c.m_location)));
+                  stateList.Add(checkedNode == null ? "_" : checkedNode.Name.makeFirstCapital());
                }
+               if (childnode.isChecked())
+                  result.Add(childnode.toCLPHier(postfix));
             }
             // Inserted first, so the binding of this node comes before its children's constraints.
-            result.Insert(0, string.Format("{0}=({1},[{2}])", m_location.name.makeFirstCapital(), m_location.name, stateList.ToCommaList()));
-         } else if (m_location is ComposedLocation && isChecked()) {
+            result.Insert(0, string.Format("{0}=({1},[{2}])", state, m_location.name, stateList.ToCommaList()));
+         } else if (m_location is ComposedLocation) {
             List<string> intermediateresult = new List<string>();
             string childState;
             
@@ -183,9 +185,9 @@ namespace HybridAutomaton.Automaton
                // bare.
                result.Add(string.Format(intermediateresult.Count > 1 ? "({0})" : "{0}", intermediateresult.ToSepList(";")));
             }
-            result.Insert(0, string.Format("{0}=({1},[{2}])", m_location.name.makeFirstCapital(), m_location.name, childState));
-         } else if (m_location is SimpleLocation && isChecked()) {
-            result.Add(string.Format("{0}={1}", m_location.name.makeFirstCapital(), m_location.name));
+            result.Insert(0, string.Format("{0}=({1},[{2}])", state, m_location.name, childState));
+         } else if (m_location is SimpleLocation) {
+            result.Add(string.Format("{0}={1}", state, m_location.name));
          }
          return result.ToCommaList();
       }
