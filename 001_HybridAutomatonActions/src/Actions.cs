@@ -1059,6 +1059,8 @@ namespace HybridAutomaton.Actions
         /// </summary>
         private RemoveAlternatives m_alternativesAction;
 
+        private bool m_wasInitial;
+
         /// <summary>
         /// initializes the action, i.e. saves and removes the alternatives and deletes all connected transitions
         /// </summary>
@@ -1089,6 +1091,7 @@ namespace HybridAutomaton.Actions
             {
                 // Transitions are removed before the location leaves its parent, because removal
                 // of the location may depend on it having no connections.
+                m_wasInitial = l.Father is ComposedLocation && (l.Father as ComposedLocation).initial == l;
                 l.Father.removeChild( l );
             }
             else
@@ -1110,6 +1113,8 @@ namespace HybridAutomaton.Actions
             if (location().Father != null)
             {
                 location().Father.addChild(location());
+                if (m_wasInitial)
+                    (location().Father as ComposedLocation).initial = location();
             }
             else
             {
@@ -1603,9 +1608,9 @@ namespace HybridAutomaton.Actions
         public override void redo()
         {
             base.redo();
-            // Redo creates a new Transition object from the old end points, so other actions that
-            // hold the previous object do not see the recreated one.
-            m_transition = new Transition( m_transition.start, m_transition.end );
+            // Redo re-adds the same transition object, so later actions that hold it still refer to it.
+            m_transition.start.addOutgoingTransition( m_transition );
+            m_transition.end.addIncomingTransition( m_transition );
         }
         #endregion
     }

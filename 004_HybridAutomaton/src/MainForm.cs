@@ -409,6 +409,7 @@ namespace HybridAutomaton
                 // half-loaded model is discarded rather than left on screen.
                 m_path = null;
                 LocationManager.clear();
+                Manager.getInstance().clear();
                 Refresh();
                 MessageBox.Show("Could not open Hybid Automaton file.", "Problem", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
@@ -455,6 +456,7 @@ namespace HybridAutomaton
             if (sender == m_newMenuItem)
             {
                 LocationManager.clear();
+                Manager.getInstance().clear();
                 m_path = null;
             }
             if (sender == m_exitMenuItem)
@@ -470,6 +472,7 @@ namespace HybridAutomaton
             if (sender == m_revertMenuItem)
             {
                 LocationManager.load(m_path);
+                Manager.getInstance().clear();
             }
             Refresh();
         }
@@ -496,13 +499,15 @@ namespace HybridAutomaton
 
         private void m_undoMenuItem_Click(object sender, EventArgs e)
         {
-            Manager.getInstance().undo();
+            if (Manager.getInstance().canUndo())
+                Manager.getInstance().undo();
             this.Refresh();
         }
 
         private void redoToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Manager.getInstance().redo();
+            if (Manager.getInstance().canRedo())
+                Manager.getInstance().redo();
             this.Refresh();
         }
 

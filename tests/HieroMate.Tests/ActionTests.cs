@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -90,6 +91,49 @@ public class ActionTests
         Assert.False(Actions.hasFloatingAction());
     }
 
+    static Transition AddTransition(Location start, Location end)
+    {
+        new CreateTransition(start);
+        end.Active = true;
+        Actions.handleMouseEvent(Manager.MouseEvent.Up, Example.Mouse(0, 0));
+        return start.outTransitions.Last();
+    }
+
+    [Fact]
+    public void RedoOfAddTransitionKeepsItsLaterEdits()
+    {
+        Example.Build();
+        Transition back = AddTransition(Example.b, Example.a);
+        back.events = "back";
+        Actions.undo();
+        Actions.redo();
+        Assert.Same(back, Example.b.outTransitions.Single());
+        Assert.Same(back, Example.a.inTransitions.Single(t => t != Example.go));
+    }
+
+    [Fact]
+    public void UndoingADeletionBringsBackNoUndoneTransition()
+    {
+        Example.Build();
+        AddTransition(Example.b, Example.a);
+        Actions.undo();
+        new RemoveLocation(Example.a);
+        Actions.undo();
+        Assert.Empty(Example.b.outTransitions);
+        Assert.Same(Example.go, Example.a.outTransitions.Single());
+        Assert.Empty(Example.a.inTransitions);
+    }
+
+    [Fact]
+    public void UndoingTheDeletionOfTheInitialLocationMakesItInitialAgain()
+    {
+        Example.Build();
+        new RemoveLocation(Example.a);
+        Assert.Null(Example.aut.initial);
+        Actions.undo();
+        Assert.Same(Example.a, Example.aut.initial);
+    }
+
     [Fact]
     public void TransitionsAreFoundUnderTheMouseAndRemoved()
     {
@@ -141,6 +185,11 @@ public class ActionTests
         Assert.False(Actions.canUndo());
     }
 
+    static IEnumerable<string> Names(Location l)
+    {
+        return new[] { l.name }.Concat(l is ContainerLocation ? ((ContainerLocation)l).children().SelectMany(Names) : new string[0]);
+    }
+
     [Fact]
     public void ComponentsAreClonedExportedImportedAndMadeAlternatives()
     {
@@ -155,7 +204,8 @@ public class ActionTests
         File.Delete(file);
         Assert.Equal("autB", imported.name);
         Assert.Same(Example.sys, imported.Father);
-        Assert.Equal(new[] { "a", "b" }, ((ContainerLocation)imported).children().Select(l => l.name).ToArray());
+        // the children are renamed as well, as Clone renames them: every name is used once
+        Assert.Equal(new[] { "sys", "aut", "a", "b", "autA", "aA", "bA", "autB", "aB", "bB" }, Names(Example.sys).ToArray());
 
         // the alternative is the location under the mouse, found on the drawn canvas
         clone.X += 400;

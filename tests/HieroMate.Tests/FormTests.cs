@@ -54,6 +54,54 @@ public class FormTests
         }
     }
 
+    static ToolStripMenuItem Item(MainForm main, string name)
+    {
+        return (ToolStripMenuItem)main.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+    }
+
+    [Fact]
+    public void CtrlZAndCtrlYWithNothingToUndoOrRedoDoNothing()
+    {
+        Example.Build();
+        using (MainForm main = new MainForm())
+        {
+            main.Show();
+            foreach (Keys keys in new[] { Keys.Control | Keys.Z, Keys.Control | Keys.Y })
+                Call(main, "ProcessCmdKey", Message.Create(main.Handle, 0x100, (IntPtr)(keys & Keys.KeyCode), IntPtr.Zero), keys);
+            Assert.Same(Example.sys, LocationManager.GetInstance().rootLocation);
+        }
+    }
+
+    [Fact]
+    public void NewRevertAndAFailedOpenForgetTheUndoHistory()
+    {
+        string file = System.IO.Path.GetTempFileName();
+        Example.Build();
+        LocationManager.save(file);
+        using (MainForm main = new MainForm())
+        {
+            main.Show();
+            OpenFileDialog open = (OpenFileDialog)main.GetType().GetField("m_openFileDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+            open.FileName = file;
+            Action[] replacements = {
+                () => Item(main, "m_newMenuItem").PerformClick(),
+                () => Item(main, "m_revertMenuItem").PerformClick(),
+                () => {
+                    System.IO.File.WriteAllText(file, "not a model");
+                    Assert.Equal(new[] { "Problem" }, Example.MessageBoxes(() => Call(main, "m_openFileDialog_FileOk", open, new CancelEventArgs())));
+                } };
+            foreach (Action replace in replacements)
+            {
+                Example.Build();
+                new MakeLocationInitial(Example.b);
+                main.GetType().GetField("m_path", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(main, file);
+                replace();
+                Assert.False(Manager.getInstance().canUndo());
+            }
+        }
+        System.IO.File.Delete(file);
+    }
+
     [Fact]
     public void TheLocationDialogCreatesTheRootWithItsVariable()
     {

@@ -176,7 +176,8 @@ namespace HybridAutomaton.Automaton {
 
                 result = (Location)bf.Deserialize(fileStream);
                 result.father = newFather;
-                result.name = result.generateNextFreeName();
+                // the children are renamed too, as Clone does
+                result.generateNewNames();
                 if (newFather != null)
                     newFather.addChild(result);
                 (result.root() as ContainerLocation).invalidateChildren();

@@ -121,6 +121,7 @@ namespace HybridAutomaton.Automaton
         {
             invalidate();
             start.removeTransition(this);
+            end.removeTransition(this);
         }
 
         /// <summary>
