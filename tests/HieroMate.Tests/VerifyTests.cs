@@ -146,6 +146,18 @@ public class VerifyTests : IDisposable
     }
 
     [Fact]
+    public void TheTabsShareOneParameterValue()
+    {
+        Example.Build();
+        Example.sys.ownVariables = new[] { "X", "ParamP" };
+        Example.go.guard.constraint = Example.Parse("X<=1 and X>=ParamP", Constraint.RoleType.guard);
+        Transition toC = new Transition(Example.a, new SimpleLocation("c", Example.aut));
+        toC.events = "go";
+        toC.guard.constraint = Example.Parse("X>=3 and X<=ParamP", Constraint.RoleType.guard);
+        Assert.Contains("Found a run but no solution.", Check(f => { Click(f, "b"); Plus(f); Click(f, "c"); }));
+    }
+
+    [Fact]
     public void NotReachableNegatesTheRequirement()
     {
         Example.Build();

@@ -130,15 +130,17 @@ namespace HybridAutomaton.Automaton
 
       /// <summary>
       /// Hierarchical form: each checked container binds Name=(name,[child states]), and unchecked
-      /// children become "_". The root binds S instead; each requirement replaces the test/2
-      /// clause and has its own Q and Combination, and the whole text is wrapped in \+ (...) when
-      /// the requirement is unreachable.
+      /// children become "_". The root binds S instead; each requirement asserts a test/2
+      /// clause that answers only while its own runmodel runs, also after backtracking into an
+      /// earlier one (a backtrackable global variable names the requirement), and has its own Q
+      /// and Combination; the whole text is wrapped in \+ (...) when the requirement is
+      /// unreachable.
       /// </summary>
       public string toCLPHier(string postfix)
       {
          if (m_father == null) {
             List<string> result = new List<string>();
-            result.Add(string.Format("retractall(test(_,_)),assert(test(S,V):-({0}))", toCLPHier(postfix, "S")));
+            result.Add(string.Format("b_setval(requirement,{1}),assert(test(S,V):-(b_getval(requirement,{1}),{0}))", toCLPHier(postfix, "S"), postfix));
             result.Add(string.Format("Parameters=[{0}],runmodel(Q{1},Parameters,Combination{1}),assert(found(run))",
                m_location.ownVariables.FindAll(s => s.StartsWith("Param")).ToCommaList(), postfix));
             return string.Format(m_reachable ? "{0}" : "\\+ ({0})", result.ToCommaList());
