@@ -451,6 +451,7 @@ namespace HybridAutomaton
             {
                 fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
                 BinaryFormatter b = new BinaryFormatter();
+                b.Binder = new ModelBinder();
                 List<RequirementNode> newReqs = (List<RequirementNode>)b.Deserialize(fs);
                 ContainerLocation root = LocationManager.GetInstance().rootLocation;
                 if (root == null)

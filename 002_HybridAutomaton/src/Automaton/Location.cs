@@ -173,6 +173,7 @@ namespace HybridAutomaton.Automaton {
             try {
                 fileStream = new System.IO.FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                bf.Binder = new ModelBinder();
 
                 result = (Location)bf.Deserialize(fileStream);
                 result.father = newFather;

@@ -34,6 +34,7 @@ namespace HybridAutomaton.Automaton
         private static void loadFromStream(Stream stream)
         {
             BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new ModelBinder();
             s_control = (LocationManager)bf.Deserialize(stream);
             // set the Father for the Children after deserilaization
             s_control.rootLocation.invalidateChildren();
