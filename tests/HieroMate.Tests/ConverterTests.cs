@@ -31,6 +31,15 @@ public class ConverterTests
         // a transition that leaves X alone keeps X1 after the jump
         Example.go.guard.constraint = Example.Parse("X>=5", Constraint.RoleType.guard);
         Assert.Contains("evolve(a,b,[X1],[X1],Event,[]):-Event in 0,{X1>=5}.", LM.ToCLP());
+
+        // X keeps its value, AX does not; an Or with a side that always holds adds nothing;
+        // arithmetic keeps its grouping, and init names the variables bare
+        Example.sys.ownVariables = new[] { "X", "AX" };
+        Example.go.guard.constraint = Example.Parse("AX'=0 and (X>=5 or true)", Constraint.RoleType.guard);
+        Example.sys.init.constraint = Example.Parse("X=(AX+1)*2", Constraint.RoleType.init);
+        code = LM.ToCLP();
+        Assert.Contains("evolve(a,b,[X1,AX1],[X1,AX2],Event,[]):-Event in 0,{AX2=0}.", code);
+        Assert.Contains("init(sys,[X,AX],[]):-{X=((AX+1)*2)}.", code);
     }
 
     [Fact]
@@ -42,6 +51,10 @@ public class ConverterTests
             "var X:analog;", "automaton aut", "synclabs: go;", "initially a & True;",
             "loc a: while X<=5 wait {dX=1}", "    when X>=5 do {X'=0} sync go goto b;",
             "loc b: while True wait {}", "end" }, code);
+
+        // a rate is written with the rates of the other variables
+        Example.b.flow.constraint = Example.Parse("X'=1-Y'", Constraint.RoleType.flow);
+        Assert.Contains("loc b: while True wait {dX=(1-dY)}", LM.toCLPFlat());
 
         RequirementNode requirement = new RequirementNode(null, Example.sys);
         requirement.checkByName("b", "aut", true);

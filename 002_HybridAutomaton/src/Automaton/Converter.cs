@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using HybridAutomaton.ExpressionParser;
 using HybridAutomaton.StringExtentions;
 using Automaton.Extentions;
@@ -121,7 +122,7 @@ namespace HybridAutomaton.Automaton
 
 		protected override string convert(ConstantConstraint c)
 		{
-			return "";
+			return c.Value ? "" : "fail";
 		}
 
 		protected override string convert(AndConstraint c)
@@ -145,10 +146,9 @@ namespace HybridAutomaton.Automaton
 			string left = convert(c.LeftConstraint);
 			string right = convert(c.RightConstraint);
 
-			// With one side empty the disjunction collapses to the other side, which narrows an Or
-			// to its remaining branch rather than dropping it; both empty yields "".
+			// An empty side always holds, and so does the disjunction: it adds no constraint.
 			if (left == "" || right == "")
-				return left + right;
+				return "";
 
 			// Disjunction uses the semicolon, again parenthesised so precedence against
 			// surrounding commas is kept.
@@ -168,11 +168,12 @@ namespace HybridAutomaton.Automaton
 
 		protected override String convert(SimpleConstraint c)
 		{
-			// Only "variable in interval" forms are translated; anything else, or an empty
-			// interval, contributes no constraint at all.
-			if (!(c.LeftExpression as Variable != null) || !(c.RightExpression as IntervalExpression != null) ||
-				c.RightExpression.Value.IsEmpty)
+			// Only "variable in interval" forms are translated; anything else contributes no
+			// constraint at all, and an empty interval never holds.
+			if (!(c.LeftExpression as Variable != null) || !(c.RightExpression as IntervalExpression != null))
 				return "";
+			if (c.RightExpression.Value.IsEmpty)
+				return "fail";
 
 			List<String> list = new List<String>();
 
@@ -372,9 +373,9 @@ namespace HybridAutomaton.Automaton
 				else 
 					throw new InvalidOperationException("unknown binary function type");
 
-				// Operands are concatenated without brackets, so nested arithmetic relies on the
-				// target language's operator precedence.
-				return convert((e as BinaryFunction).FirstArgument) + f + convert((e as BinaryFunction).SecondArgument);
+				// Bracketed, so that nested arithmetic keeps its grouping; the operands are named
+				// as the whole expression is.
+				return "(" + convert((e as BinaryFunction).FirstArgument, withNumber) + f + convert((e as BinaryFunction).SecondArgument, withNumber) + ")";
 			}
 
 			throw new InvalidOperationException("unknown function type");
@@ -593,7 +594,7 @@ namespace HybridAutomaton.Automaton
 		{
 			string newGlobalVars = this.variablesString( "2", null );
 
-			((m_loc as ConcurrentLocation).unchangedVars(t)).ForEach(s => newGlobalVars = newGlobalVars.Replace(s + "2", s + "1"));
+			((m_loc as ConcurrentLocation).unchangedVars(t)).ForEach(s => newGlobalVars = Regex.Replace(newGlobalVars, "\\b" + Regex.Escape(s + "2") + "\\b", s + "1"));
 			
 
 			String constr = convert( t.guard.constraint );
@@ -740,7 +741,7 @@ namespace HybridAutomaton.Automaton
 			tmp.Add( "deadend((States,Time),Parameter):-runmodel(A,Parameter),append(Begin,[State],A),State=(States,_,_,Time,_),runmodel(B,Parameter),append(Loop,[loop],B),findLoopMaxTime(States,Begin,Loop,Time,Parameter)." );
 			tmp.Add( "findLoopMaxTime(States,Begin,Loop,Time,Parameter):-append(Begin,[(States,_,_,TimeLoop,_)|_],Loop),!,get_max(TimeLoop,MaxTime),runmodel(B,Parameter),append(Loop2,[loop],B),append(Begin,[(States,_,_,TimeLoop2,_)|_],Loop2),get_max(TimeLoop2,MaxTime2),\\+ MaxTime2$>MaxTime,Time$>MaxTime." );
 			// Catch-all clause so the query succeeds when no loop contains the state.
-			tmp.Add( "findLoopMaxTime(_,_,_,_)." );
+			tmp.Add( "findLoopMaxTime(_,_,_,_,_)." );
 			
 
 			tmp.Add( "filterRunForEvent([],[],_)." );

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using System.Linq;
 using Automaton.Extentions;
 
@@ -243,7 +244,7 @@ namespace HybridAutomaton.Automaton
             string guard;
             guard = convert(t.guard.constraint);
             foreach (string name in unchanged)
-                guard = guard.Replace(name + "1", name);
+                guard = Regex.Replace(guard, "\\b" + Regex.Escape(name + "1") + "\\b", name);
             content.Add(guard);
             content.Add(
                 string.Format("({0})",

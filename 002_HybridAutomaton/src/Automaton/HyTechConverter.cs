@@ -43,7 +43,7 @@ namespace HybridAutomaton.Automaton
             if (c is AndConstraint)
                 return convertJump(c as AndConstraint);
             if (c is ConstantConstraint)
-                return "True";
+                return (c as ConstantConstraint).Value ? "True" : "False";
             throw new NotImplementedException();
         }
         protected string convertUpdate(Constraint c)
@@ -216,9 +216,8 @@ namespace HybridAutomaton.Automaton
         }
         protected static string convert(Variable variable)
         {
-            if (variable.Role == Constraint.RoleType.flow)
-                return (variable.Name.EndsWith("'") ? "d" : "") 
-                    + variable.Name.Remove(variable.Name.Length - 1);
+            if (variable.Role == Constraint.RoleType.flow && variable.Name.EndsWith("'"))
+                return "d" + variable.Name.Remove(variable.Name.Length - 1);
             return variable.Name;
         }
         protected static string convert(Parameter parameter)
@@ -297,7 +296,7 @@ namespace HybridAutomaton.Automaton
                 sign = "*";
             else
                 sign = "/";
-            return string.Format("{0}{1}{2}", binary.FirstArgument, sign, binary.SecondArgument);
+            return string.Format("({0}{1}{2})", convert(binary.FirstArgument), sign, convert(binary.SecondArgument));
         }
         protected static string convert(UnaryFunction unary)
         {

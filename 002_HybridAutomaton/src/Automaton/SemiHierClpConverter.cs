@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using Automaton.Extentions;
 
 namespace HybridAutomaton.Automaton
@@ -266,7 +267,7 @@ namespace HybridAutomaton.Automaton
         protected override string convert(Transition t)
         {
             var newGlobalVars = variablesString("2");
-            (m_loc as ConcurrentLocation).unchangedVars(t).ForEach(s=>{newGlobalVars = newGlobalVars.Replace(s + "2", s + "1");});
+            (m_loc as ContainerLocation).unchangedVars(t).ForEach(s=>{newGlobalVars = Regex.Replace(newGlobalVars, "\\b" + Regex.Escape(s + "2") + "\\b", s + "1");});
 
             var guard = convert(t.guard.constraint);
             // Prefixing the comma here means an empty guard adds nothing, so the rule body never
@@ -492,7 +493,7 @@ namespace HybridAutomaton.Automaton
             result.Add("replace(NewList,List,OldSub,NewSub):-append(Prefix,Rest,List),append(OldSub,Postfix,Rest),append(NewSub,Postfix,Newrest),append(Prefix,Newrest,NewList).");
             result.Add("deadend((States,Time),Parameter):-runmodel(A,Parameter),append(Begin,[State],A),State=(States,_,_,Time,_),runmodel(B,Parameter),append(Loop,[loop],B),findLoopMaxTime(States,Begin,Loop,Time,Parameter).");
             result.Add("findLoopMaxTime(States,Begin,Loop,Time,Parameter):-append(Begin,[(States,_,_,TimeLoop,_)|_],Loop),!,get_max(TimeLoop,MaxTime),runmodel(B,Parameter),append(Loop2,[loop],B),append(Begin,[(States,_,_,TimeLoop2,_)|_],Loop2),get_max(TimeLoop2,MaxTime2),\\+ MaxTime2$>MaxTime,Time$>MaxTime.");
-            result.Add("findLoopMaxTime(_,_,_,_).");
+            result.Add("findLoopMaxTime(_,_,_,_,_).");
             result.Add("filterRunForEvent([],[],_).");
             // The cut after the recursive call keeps a matching event from also being skipped by
             // the next clause on backtracking.

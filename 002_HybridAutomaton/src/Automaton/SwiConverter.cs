@@ -15,15 +15,15 @@ namespace HybridAutomaton.Automaton
 
         protected override string convert(ConstantConstraint c)
         {
-            return "";
+            return c.Value ? "" : "fail";
         }
 
         protected override string convert(AndConstraint c)
         {
             var lc = base.convert(c.LeftConstraint);
             var rc = base.convert(c.RightConstraint);
-           // An empty side stands for a dropped or constant constraint, so the other side is
-           // returned alone. For Or this loosens the result to one branch.
+           // An empty side stands for a constraint that always holds, so the other side is
+           // returned alone.
            if (lc == "" || rc == "") return lc+rc;
             return string.Format("({0},{1})", lc, rc);
         }
@@ -31,7 +31,8 @@ namespace HybridAutomaton.Automaton
         {
             var lc = base.convert(c.LeftConstraint);
             var rc = base.convert(c.RightConstraint);
-            if (lc == "" || rc == "") return lc + rc;
+            // A side that always holds makes the disjunction hold, so it adds no constraint.
+            if (lc == "" || rc == "") return "";
             return string.Format("({0};{1})", lc, rc);
         }
 
@@ -45,9 +46,11 @@ namespace HybridAutomaton.Automaton
 
         protected override string convert(SimpleConstraint c)
         {
-            // Only a variable compared to a non-empty interval is converted. Every other
-            // constraint becomes an empty string and is dropped by the And and Or handling.
-            if (!(c.LeftExpression is Variable) || !(c.RightExpression is IntervalExpression) || c.RightExpression.Value.IsEmpty) return "";
+            // Only a variable compared to an interval is converted; an empty interval never
+            // holds. Every other constraint becomes an empty string and is dropped by the And and
+            // Or handling.
+            if (!(c.LeftExpression is Variable) || !(c.RightExpression is IntervalExpression)) return "";
+            if (c.RightExpression.Value.IsEmpty) return "fail";
             var values = new List<string>();
             switch (c.Role)
             {
@@ -189,8 +192,8 @@ namespace HybridAutomaton.Automaton
                 else if (e is DivFunction) op = "/";
                 else throw new InvalidOperationException("unknown binary function type");
 
-                // Both operands are always numbered, whatever withNumber the caller passed.
-                return convert((e as BinaryFunction).FirstArgument,true) + op + convert((e as BinaryFunction).SecondArgument,true);
+                // Bracketed, so that the operands keep their grouping in the target language.
+                return "(" + convert((e as BinaryFunction).FirstArgument,withNumber) + op + convert((e as BinaryFunction).SecondArgument,withNumber) + ")";
             }
             throw new InvalidOperationException("unknown function type");
         }       
