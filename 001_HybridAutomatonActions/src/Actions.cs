@@ -383,13 +383,11 @@ namespace HybridAutomaton.Actions
         {
             bool changed = false;
 
-            // This value is overwritten by the event check below, so a rename alone only counts as
-            // a change through that later assignment.
             changed = location().name != m_newName;
             location().name = m_newName;
 
-            // save the new event
-            changed = m_newEvents.Count > 0;
+            // save the new event; the events changed where editEvent kept an old value
+            changed = m_oldEvents.Count > 0 | changed;
             foreach (Transition t in m_oldEvents.Keys)
             {
                 t.events = m_newEvents[t];
@@ -433,12 +431,13 @@ namespace HybridAutomaton.Actions
                 t.events = m_oldEvents[t];
             }
 
-            // Constraint actions that were canceled inside execute because nothing changed are not
-            // undoable, and their base undo throws InvalidOperationException when called here.
-            m_editConstraintActions.Values.ForEach((IUndoableAction action) => { action.undo(); });
-            // VarAction creates the variable action if it was never used, and undoing a fresh,
-            // unfinished action throws InvalidOperationException in the base class.
-            VarAction.undo();
+            // Constraint and variable actions that were canceled inside execute because nothing
+            // changed, or a variable action that was never created, have nothing to undo.
+            m_editConstraintActions.Values.FindAll(action => !action.Canceled).ForEach((IUndoableAction action) => { action.undo(); });
+            if (m_varAction != null && !m_varAction.Canceled)
+            {
+                m_varAction.undo();
+            }
         }
 
         ///<summary>restores all attributes after editing</summary>
@@ -452,8 +451,11 @@ namespace HybridAutomaton.Actions
                 t.events = m_newEvents[t];
             }
 
-            m_editConstraintActions.Values.ForEach((IUndoableAction action) => { action.redo(); });
-            VarAction.redo();
+            m_editConstraintActions.Values.FindAll(action => !action.Canceled).ForEach((IUndoableAction action) => { action.redo(); });
+            if (m_varAction != null && !m_varAction.Canceled)
+            {
+                m_varAction.redo();
+            }
         }
         #endregion
     }
@@ -664,6 +666,8 @@ namespace HybridAutomaton.Actions
             }
             if (! (loc.Father is ComposedLocation))
             {
+                // canceled first, so that the action leaves the floating stack
+                cancel();
                 throw new ArgumentException("Location is not a child of a composed location");
             }
             // The type check above guarantees the cast succeeds, so father is never null here.
@@ -755,9 +759,11 @@ namespace HybridAutomaton.Actions
             : base( new ConcurrentLocation( "", father ) )
         {
             // The check runs after the base constructor, so the new location already exists and
-            // the action is already on the floating stack when the exception is thrown.
+            // the action is already on the floating stack: canceling removes both before the
+            // exception is thrown.
             if (father is ConcurrentLocation)
             {
+                cancel();
                 throw new System.ArgumentException( "Concurrent Locations may not contain another concurrent location directly" );
             }
         }
@@ -1361,9 +1367,8 @@ namespace HybridAutomaton.Actions
         /// <returns></returns>
         public bool execute ()
         {
-            // List.Equals compares references, and the two lists are always distinct objects, so
-            // this branch never runs and execute always assigns and finishes.
-            if (m_oldVariables.Equals(m_newVariables))
+            // The lists are compared element by element, so a list left as it was is no change.
+            if (m_oldVariables.SequenceEqual(m_newVariables))
             {
                 cancel();
                 return false;

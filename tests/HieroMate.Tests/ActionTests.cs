@@ -71,6 +71,17 @@ public class ActionTests
     }
 
     [Fact]
+    public void ARefusedLocationActionLeavesNothingBehind()
+    {
+        Example.Build();
+        Assert.Throws<System.ArgumentException>(() => new MakeLocationInitial(Example.aut));
+        Assert.False(Actions.hasFloatingAction());
+        Assert.Throws<System.ArgumentException>(() => new CreateConcurrentLocation(Example.sys));
+        Assert.False(Actions.hasFloatingAction());
+        Assert.Same(Example.aut, Example.sys.children().Single());
+    }
+
+    [Fact]
     public void AddTransitionConnectsTheSiblingUnderTheMouse()
     {
         Example.Build();

@@ -159,6 +159,24 @@ public class FormTests
         Assert.Equal("X>=5  and  X'=0", Example.go.guard.constraint.ToString());
         Manager.getInstance().redo();
         Assert.Equal("X>=3", Example.go.guard.constraint.ToString());
+
+        // a dialog left as it was records nothing; a rename alone is undone
+        Manager.getInstance().clear();
+        foreach (string name in new[] { "first", "automaton" })
+        {
+            EditLocation again = new EditLocation();
+            using (LocationPropertyForm dialog = new LocationPropertyForm(again, false))
+            {
+                dialog.Show();
+                Example.Find<TextBox>(dialog, "m_nameBox").Text = name;
+                Example.Find<Button>(dialog, "m_okButton").PerformClick();
+            }
+            again.execute();
+            Assert.Equal(name == "automaton", Manager.getInstance().canUndo());
+            Example.aut.Active = true;
+        }
+        Manager.getInstance().undo();
+        Assert.Equal("aut", Example.aut.name);
     }
 
     [Fact]
