@@ -244,8 +244,14 @@ public class ActionTests
         LocationManager.save(file);
         LocationManager.clear();
         LocationManager.load(file);
-        File.Delete(file);
         Assert.Equal("sys", LM.rootLocation.name);
         Assert.Equal(code, LM.ToCLP());
+
+        // an empty canvas is saved and opened as well
+        LocationManager.clear();
+        LocationManager.save(file);
+        LocationManager.load(file);
+        File.Delete(file);
+        Assert.False(LM.hasRootLocation());
     }
 }

@@ -147,20 +147,19 @@ namespace HybridAutomaton.Automaton {
 
         public void exportToFile(string filename) {
             System.IO.FileStream fileStream = null;
+            List<Location> tempList = m_alternatives;
 
             try {
 
                 fileStream = new System.IO.FileStream(filename, System.IO.FileMode.Create, System.IO.FileAccess.Write);
 
-                List<Location> tempList = m_alternatives;
                 m_alternatives = null;
 
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                 bf.Serialize(fileStream, this);
-
-                m_alternatives = tempList;
             }
             finally {
+                m_alternatives = tempList;
                 if (fileStream != null)
                     fileStream.Close();
             }
@@ -181,7 +180,7 @@ namespace HybridAutomaton.Automaton {
                 result.generateNewNames();
                 if (newFather != null)
                     newFather.addChild(result);
-                (result.root() as ContainerLocation).invalidateChildren();
+                (result.root() as ContainerLocation)?.invalidateChildren();
             }
             finally {
                 if (fileStream != null)
@@ -198,14 +197,18 @@ namespace HybridAutomaton.Automaton {
             System.IO.MemoryStream stream = new System.IO.MemoryStream();
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
 
-            bf.Serialize(stream, this);
+            try {
+                bf.Serialize(stream, this);
+            }
+            finally {
+                m_alternatives = tempList;
+            }
 
             stream.Position = 0;
             object objectClone = bf.Deserialize(stream);
             stream.Close();
 
             Location clone = objectClone as Location;
-            m_alternatives = tempList;
 
             clone.generateNewNames();
             clone.name = generateNextFreeName();

@@ -36,8 +36,9 @@ namespace HybridAutomaton.Automaton
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new ModelBinder();
             s_control = (LocationManager)bf.Deserialize(stream);
-            // set the Father for the Children after deserilaization
-            s_control.rootLocation.invalidateChildren();
+            // set the Father for the Children after deserilaization; an empty canvas has no root
+            if (s_control.rootLocation != null)
+                s_control.rootLocation.invalidateChildren();
         }
 
         /**
