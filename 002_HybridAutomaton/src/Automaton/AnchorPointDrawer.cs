@@ -12,7 +12,7 @@ namespace HybridAutomaton.Automaton {
         }
 
         internal override void draw(Graphics g) {
-            g.FillRectangle(new SolidBrush(Color.Black), Rect);
+            g.FillRectangle(Brushes.Black, Rect);
         }
 
         internal AnchorPointDrawer(AnchorPoint _anchor, Rectangle _rect) {

@@ -20,6 +20,7 @@ namespace HybridAutomaton.Automaton
         static class Parameters
         {
             public static Color textColor = Color.Black;
+            public static Brush textBrush = new SolidBrush(textColor);
 
             public static int initialBubbleSize = 16;
             public static int initialBubbleDistance = 24;
@@ -119,7 +120,7 @@ namespace HybridAutomaton.Automaton
             g.DrawPath(linePen, m_titleShape);
             g.FillPath(Parameters.titleBrush, m_titleShape);
 
-            g.DrawString(location.name, DrawingHelper.sansSerif12(), new SolidBrush(Parameters.textColor), X + Parameters.leftInnerMargin, Y + Parameters.topInnerMargin);
+            g.DrawString(location.name, DrawingHelper.sansSerif12(), Parameters.textBrush, X + Parameters.leftInnerMargin, Y + Parameters.topInnerMargin);
 
             if (!collapsed)
             {
@@ -147,7 +148,7 @@ namespace HybridAutomaton.Automaton
 
                     l = Math.Max(conditionY, DrawingHelper.printedSizeSansSerif12Bold(label, g).Height);
 
-                    g.DrawString(label, DrawingHelper.sansSerif12Bold(), new SolidBrush(Parameters.textColor), X + Parameters.leftInnerMargin, labelY);
+                    g.DrawString(label, DrawingHelper.sansSerif12Bold(), Parameters.textBrush, X + Parameters.leftInnerMargin, labelY);
 
                     str = "";
                     labelX = X + DrawingHelper.printedSizeSansSerif12Bold(label, g).Width + Parameters.leftInnerMargin;
@@ -160,12 +161,12 @@ namespace HybridAutomaton.Automaton
                         // collected so far (the derivative dot), and that text is emitted at once.
                         if (cur == '\'')
                         {
-                            g.DrawString(str, DrawingHelper.sansSerif12(), new SolidBrush(Parameters.textColor), labelX, labelY);
-                            // Here and at 183, one space's width is taken off the measured width
-                            // to cancel the padding GDI+ adds when it measures a string.
+                            g.DrawString(str, DrawingHelper.sansSerif12(), Parameters.textBrush, labelX, labelY);
+                            // Here and after an operator below, one space's width is taken off the
+                            // measured width to cancel the padding GDI+ adds when it measures a string.
                             int extraWidth = DrawingHelper.printedSizeSansSerif12(str, g).Width - singleSpaceWidth;
 
-                            g.FillEllipse(new SolidBrush(Parameters.textColor), (labelX + extraWidth / 2) + 1, labelY, 3, 3);
+                            g.FillEllipse(Parameters.textBrush, (labelX + extraWidth / 2) + 1, labelY, 3, 3);
 
                             labelX += extraWidth;
 
@@ -176,7 +177,7 @@ namespace HybridAutomaton.Automaton
                         {
                             str += cur;
 
-                            g.DrawString(str, DrawingHelper.sansSerif12(), new SolidBrush(Parameters.textColor), labelX, labelY);
+                            g.DrawString(str, DrawingHelper.sansSerif12(), Parameters.textBrush, labelX, labelY);
 
                             if (cur == ' ')
                             {
@@ -195,7 +196,7 @@ namespace HybridAutomaton.Automaton
                         }
                     }
 
-                    g.DrawString(str, DrawingHelper.sansSerif12(), new SolidBrush(Parameters.textColor), labelX, labelY);
+                    g.DrawString(str, DrawingHelper.sansSerif12(), Parameters.textBrush, labelX, labelY);
 
                     // The line height is the taller of the bold label and the regular condition,
                     // plus the fixed line gap. This matches the per-line layout clientRegion
@@ -412,7 +413,9 @@ namespace HybridAutomaton.Automaton
             {
                 foreach (Location l in location.alternatives())
                 {
-                    g.DrawLine(new Pen(new HatchBrush(HatchStyle.LargeConfetti, Color.Gray, Color.White), 15), X + Width / 2, Y + Height / 2, l.X + l.Width / 2, l.Y + l.Height / 2);
+                    using (HatchBrush hatch = new HatchBrush(HatchStyle.LargeConfetti, Color.Gray, Color.White))
+                    using (Pen pen = new Pen(hatch, 15))
+                        g.DrawLine(pen, X + Width / 2, Y + Height / 2, l.X + l.Width / 2, l.Y + l.Height / 2);
                 }
             }
         }

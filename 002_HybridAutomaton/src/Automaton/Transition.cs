@@ -244,6 +244,7 @@ namespace HybridAutomaton.Automaton
                 {
                     tmp = widened(tmp, pen.Width);
                 }
+                pen.Dispose();
                 region = new Region(tmp);
                 label_position = getLabelPosition(g);
                 m_dirty = false;
@@ -286,7 +287,7 @@ namespace HybridAutomaton.Automaton
             // getLabelPosition follows the same rule.
             if (allEvents().Count != 1 || !allEvents()[0].EndsWith("_silent"))
             {
-                g.DrawString(events, new Font(FontFamily.GenericSansSerif, 12), new SolidBrush(Color.Black), label_position);
+                g.DrawString(events, DrawingHelper.sansSerif12(), Brushes.Black, label_position);
             }
         }
 
@@ -348,6 +349,7 @@ namespace HybridAutomaton.Automaton
         {
             Region tmp = new Region(m_path);
             RectangleF boundery = tmp.GetBounds(g);
+            tmp.Dispose();
             if (allEvents().Count == 1 && allEvents()[0].EndsWith("_silent"))
             {
                 return new System.Drawing.Point();
@@ -373,11 +375,13 @@ namespace HybridAutomaton.Automaton
 
         private System.Drawing.Point? testLabelingPosition(Graphics g, int x, int y, Size text_size)
         {
-            Region tmp = new Region(new Rectangle(x, y, text_size.Width, text_size.Height));
-            tmp.Intersect(this.region);
-            if (tmp.IsEmpty(g))
+            using (Region tmp = new Region(new Rectangle(x, y, text_size.Width, text_size.Height)))
             {
-                return new System.Drawing.Point(x, y);
+                tmp.Intersect(this.region);
+                if (tmp.IsEmpty(g))
+                {
+                    return new System.Drawing.Point(x, y);
+                }
             }
             return null;
 
