@@ -64,16 +64,17 @@ namespace HybridAutomaton
         public Interval Unite(Interval b)
         {
 
-			// An empty receiver yields a copy of b; an empty b is not checked and its bounds are
-			// merged as given.
+			// An empty receiver yields a copy of b, an empty b a copy of this one.
 			if( this.IsEmpty )
 				return new Interval(b);
+			if( b.IsEmpty )
+				return new Interval(this);
 			double min;
 			bool leftOpen;
-            if (b.MinValue < MinValue)
+            // On equal minima the point stays open only if both sides are open.
+            if (b.MinValue <= MinValue)
             {
 				min = b.MinValue;
-				// Equality cannot hold inside the strict "<" branch, so this takes b's flag.
 				leftOpen = b.MinValue == this.MinValue ? this.LeftSideIsOpen & b.LeftSideIsOpen : b.LeftSideIsOpen;
 			} else 
 			{
@@ -129,47 +130,56 @@ namespace HybridAutomaton
 		/// </summary>
 		public static Interval operator *(Interval a,Interval b)
 		{
-			double minP = a.MinValue * b.MinValue;
-            double maxP = a.MinValue * b.MinValue;
+			double minP = product(a.MinValue, b.MinValue);
+            double maxP = product(a.MinValue, b.MinValue);
 			bool minOpen = a.LeftSideIsOpen | b.LeftSideIsOpen;
             bool maxOpen = a.LeftSideIsOpen | b.LeftSideIsOpen;
-            double minMaxP = a.MinValue * b.MaxValue;
+            double minMaxP = product(a.MinValue, b.MaxValue);
             if (minMaxP < minP)
             {
                 minP = minMaxP;
                 minOpen = a.LeftSideIsOpen | b.RightSideIsOpen;
             }
-			minMaxP = a.MaxValue * b.MaxValue;
+			minMaxP = product(a.MaxValue, b.MaxValue);
 			if (minMaxP < minP)
 			{
 				minP = minMaxP;
 				minOpen = a.RightSideIsOpen | b.RightSideIsOpen;
 			}
-            minMaxP = a.MaxValue * b.MinValue;
+            minMaxP = product(a.MaxValue, b.MinValue);
             if (minMaxP < minP)
             {
                 minP = minMaxP;
                 minOpen = a.RightSideIsOpen | b.LeftSideIsOpen;
             }
-            double maxMinP = a.MinValue * b.MaxValue;
+            double maxMinP = product(a.MinValue, b.MaxValue);
             if (maxMinP > maxP)
             {
                 maxP = maxMinP;
                 maxOpen = a.LeftSideIsOpen | b.RightSideIsOpen;
             }
-            maxMinP = a.MaxValue * b.MaxValue;
+            maxMinP = product(a.MaxValue, b.MaxValue);
             if (maxMinP > maxP)
             {
                 maxP = maxMinP;
                 maxOpen = a.RightSideIsOpen | b.RightSideIsOpen;
             }
-            maxMinP = a.MaxValue * b.MinValue;
+            maxMinP = product(a.MaxValue, b.MinValue);
             if (maxMinP > maxP)
             {
                 maxP = maxMinP;
                 maxOpen = a.RightSideIsOpen | b.LeftSideIsOpen;
             }
             return new Interval( minOpen, maxOpen, minP, maxP, a.IsEmpty | b.IsEmpty );
+		}
+
+		/// <summary>
+		/// A bound product in which zero meets an infinite bound is zero, as an infinite bound is
+		/// never reached.
+		/// </summary>
+		private static double product(double x, double y)
+		{
+			return (x == 0.0 || y == 0.0) ? 0.0 : x * y;
 		}
         public Interval Reciprocal()
         {
@@ -198,9 +208,8 @@ namespace HybridAutomaton
 
 		public static Interval operator -(Interval a)
 		{
-			// Negation swaps and negates the bounds and their open flags; the empty flag is not
-			// passed on.
-			return new Interval(a.RightSideIsOpen, a.LeftSideIsOpen, -a.MaxValue, -a.MinValue);
+			// Negation swaps and negates the bounds and their open flags and keeps the empty flag.
+			return new Interval(a.RightSideIsOpen, a.LeftSideIsOpen, -a.MaxValue, -a.MinValue, a.IsEmpty);
 			
 		}
 
@@ -262,16 +271,18 @@ namespace HybridAutomaton
         public Interval Power(int exponent)
         {
 			// Even exponents fold negatives over zero, so monotone cases keep order and mixed-sign
-			// cases start at 0.
+			// cases start at 0; the power zero is 1 everywhere.
+			if (exponent == 0)
+				return new Interval(1.0);
 			if((exponent&1) == 0)
 			{
                 if (MinValue >= 0.0)
                     return new Interval(leftSideIsOpen, rightSideIsOpen, Math.Pow(MinValue,(double)exponent), Math.Pow(MaxValue,(double)exponent));
                 else if (MaxValue< 0.0)
                     return new Interval(rightSideIsOpen, leftSideIsOpen, Math.Pow(MaxValue,(double)exponent), Math.Pow(MinValue,(double)exponent));
-				// The larger magnitude end decides openness of the top; equal magnitudes close it,
-				// as the other end still reaches it.
-				bool isOpen = Math.Abs(MinValue) > Math.Abs(MaxValue)? leftSideIsOpen : (Math.Abs(MinValue) == Math.Abs(MaxValue) ? false : RightSideIsOpen);
+				// The larger magnitude end decides openness of the top; on equal magnitudes it is
+				// reached unless both ends are open.
+				bool isOpen = Math.Abs(MinValue) > Math.Abs(MaxValue)? leftSideIsOpen : (Math.Abs(MinValue) == Math.Abs(MaxValue) ? leftSideIsOpen & RightSideIsOpen : RightSideIsOpen);
 				return new Interval(false, isOpen, 0.0,Math.Max(Math.Pow(MinValue,(double)exponent),Math.Pow(MaxValue,(double)exponent)));
 			}
 			// Odd powers keep order and flags, e.g. [-2,3] cubed gives [-8,27].
