@@ -471,8 +471,9 @@ namespace HybridAutomaton
             }
             if (sender == m_revertMenuItem)
             {
-                LocationManager.load(m_path);
-                Manager.getInstance().clear();
+                // reverting opens the saved file again, with what Open checks and tells
+                m_openFileDialog.FileName = m_path;
+                m_openFileDialog_FileOk(m_openFileDialog, new CancelEventArgs());
             }
             Refresh();
         }
@@ -600,6 +601,7 @@ namespace HybridAutomaton
             {
                 key.SetValue(keyname, openSpecificFileDialog.FileName, Microsoft.Win32.RegistryValueKind.String);
             }
+            key.Close();
         }
         private void pathToHieromateToolStripMenuItem_Click(object sender, EventArgs e)
         {

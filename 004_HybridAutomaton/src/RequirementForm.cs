@@ -26,6 +26,7 @@ namespace HybridAutomaton
         {
             RegistryKey regkey = Registry.CurrentUser.CreateSubKey("Software\\HieroMate");
             Object result = regkey.GetValue(program, "");
+            regkey.Close();
             if (!(result is string)) {
                 throw new IOException(string.Format("{0} executable not found.", program));
             }
@@ -38,6 +39,8 @@ namespace HybridAutomaton
 
 
         private Process myProcess;
+        // the error output, read while the checker runs so that a full pipe cannot stop it
+        private System.Threading.Tasks.Task<string> m_errors;
 
         public RequirementForm(bool flat)
         { 
@@ -266,6 +269,8 @@ namespace HybridAutomaton
                 }
                 textBox2.Clear();
 
+                if (myProcess != null)
+                    myProcess.Dispose();
                 myProcess = new Process();
                 if (m_flat)
                 {
@@ -293,6 +298,7 @@ namespace HybridAutomaton
                 m_checkButton.Text = "Break";
                 myProcess.Start();
                 myProcess.BeginOutputReadLine();
+                m_errors = myProcess.StandardError.ReadToEndAsync();
             }
         }
 
@@ -337,7 +343,7 @@ namespace HybridAutomaton
             textBox2.Text += System.Environment.NewLine;
             textBox2.Text += System.Environment.NewLine;
             textBox2.Text += "Error-Messages:" + System.Environment.NewLine + "------" + System.Environment.NewLine;
-            writeStreamReaderToTextBox(myProcess.StandardError, textBox2);
+            textBox2.Text += m_errors.Result;
 
             File.Delete(m_flat ? filename : filename + ".pl");
         }

@@ -73,7 +73,7 @@ public class FormTests
     }
 
     [Fact]
-    public void NewRevertAndAFailedOpenForgetTheUndoHistory()
+    public void NewRevertAndAFailedOpenOrRevertForgetTheUndoHistory()
     {
         string file = System.IO.Path.GetTempFileName();
         Example.Build();
@@ -89,7 +89,9 @@ public class FormTests
                 () => {
                     System.IO.File.WriteAllText(file, "not a model");
                     Assert.Equal(new[] { "Problem" }, Example.MessageBoxes(() => Call(main, "m_openFileDialog_FileOk", open, new CancelEventArgs())));
-                } };
+                },
+                // reverting to a file that cannot be read any more is told as Open tells it
+                () => Assert.Equal(new[] { "Problem" }, Example.MessageBoxes(() => Item(main, "m_revertMenuItem").PerformClick())) };
             foreach (Action replace in replacements)
             {
                 Example.Build();

@@ -16,7 +16,8 @@ using Xunit;
 public class VerifyTests : IDisposable
 {
     static readonly string[] Programs = { "swiprolog", "hytech" };
-    readonly RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\HieroMate");
+    // opened for each use: under Mono, the window closing its own key closes every key of the path
+    static RegistryKey key { get { return Registry.CurrentUser.CreateSubKey(@"Software\HieroMate"); } }
     readonly object[] old;
 
     public VerifyTests()
@@ -100,6 +101,16 @@ public class VerifyTests : IDisposable
         Example.Build();
         Assert.Contains("Solution found.", Check(f => Click(f, "b")));
         Assert.Contains("No run found.", Check(f => Click(f, "a")));
+
+        // a checker that writes more error output than a pipe holds still ends, and its errors are shown
+        string checker = Path.GetTempFileName();
+        File.WriteAllText(checker, "#!/bin/sh\nseq 12000 | sed 's/.*/an error/' >&2\n");
+        Process.Start("chmod", "+x " + checker).WaitForExit();
+        key.SetValue("swiprolog", checker);
+        string output = Check(f => Click(f, "b"));
+        File.Delete(checker);
+        Assert.Contains("Ended after", output);
+        Assert.EndsWith("an error" + Environment.NewLine, output);
     }
 
     [Fact]
