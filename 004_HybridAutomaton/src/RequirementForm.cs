@@ -296,7 +296,22 @@ namespace HybridAutomaton
                 ShowResultBox();
                 running = true;
                 m_checkButton.Text = "Break";
-                myProcess.Start();
+                try
+                {
+                    myProcess.Start();
+                }
+                catch (System.ComponentModel.Win32Exception)
+                {
+                    // a registered file that cannot be run is told as a missing one is, and
+                    // leaves neither a process nor its file behind
+                    myProcess.Dispose();
+                    myProcess = null;
+                    running = false;
+                    m_checkButton.Text = "Check";
+                    File.Delete(m_flat ? filename : filename + ".pl");
+                    MessageBox.Show(string.Format("{0} cannot be run.", executable), "Problem", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
                 myProcess.BeginOutputReadLine();
                 m_errors = myProcess.StandardError.ReadToEndAsync();
             }

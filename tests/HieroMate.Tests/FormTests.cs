@@ -45,6 +45,8 @@ public class FormTests
         using (MainForm main = new MainForm())
         {
             main.Show();
+            // drawn before the events are handled: a mouse move asks the transitions drawn
+            main.Refresh();
             Application.DoEvents();
             PaintArea canvas = main.Controls.OfType<PaintArea>().Single();
             Assert.Null(canvas.getError());

@@ -185,19 +185,24 @@ public class VerifyTests : IDisposable
     }
 
     [Fact]
-    public void CheckWithoutAPathSaysSoAndWritesNothing()
+    public void CheckWithoutAPathOrWithAFileThatDoesNotRunSaysSoAndWritesNothing()
     {
         Example.Build();
-        key.DeleteValue("swiprolog");
+        string notRunnable = Path.GetTempFileName();
         string[] files = Directory.GetFiles(".");
-        using (RequirementForm form = new RequirementForm(false))
+        foreach (string path in new[] { null, notRunnable })
         {
-            form.Show();
-            List<string> boxes = Example.MessageBoxes(() => Example.Find<Button>(form, "m_checkButton").PerformClick());
-            Assert.Equal(new[] { "Problem" }, boxes);
-            Assert.False(form.IsDisposed);
-            Assert.Equal("Check", Example.Find<Button>(form, "m_checkButton").Text);
+            if (path == null) key.DeleteValue("swiprolog"); else key.SetValue("swiprolog", path);
+            using (RequirementForm form = new RequirementForm(false))
+            {
+                form.Show();
+                List<string> boxes = Example.MessageBoxes(() => Example.Find<Button>(form, "m_checkButton").PerformClick());
+                Assert.Equal(new[] { "Problem" }, boxes);
+                Assert.False(form.IsDisposed);
+                Assert.Equal("Check", Example.Find<Button>(form, "m_checkButton").Text);
+            }
         }
+        File.Delete(notRunnable);
         Assert.Equal(files, Directory.GetFiles("."));
     }
 
