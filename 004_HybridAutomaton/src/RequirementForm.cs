@@ -317,11 +317,6 @@ namespace HybridAutomaton
             }
         }
 
-        void writeStreamReaderToTextBox(StreamReader reader, TextBox box)
-        {
-            textBox2.Text += reader.ReadToEnd();
-        }
-
         void p_Exited(object sender, EventArgs e)
         {
             Action saf = new Action(p_Exited_safe);

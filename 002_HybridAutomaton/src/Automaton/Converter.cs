@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using HybridAutomaton.ExpressionParser;
 using HybridAutomaton.StringExtentions;
 using Automaton.Extentions;
@@ -594,7 +593,7 @@ namespace HybridAutomaton.Automaton
 		{
 			string newGlobalVars = this.variablesString( "2", null );
 
-			((m_loc as ConcurrentLocation).unchangedVars(t)).ForEach(s => newGlobalVars = Regex.Replace(newGlobalVars, "\\b" + Regex.Escape(s + "2") + "\\b", s + "1"));
+			((m_loc as ConcurrentLocation).unchangedVars(t)).ForEach(s => newGlobalVars = newGlobalVars.replaceName(s + "2", s + "1"));
 			
 
 			String constr = convert( t.guard.constraint );

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
+using HybridAutomaton.StringExtentions;
 using System.Linq;
 using Automaton;
 using Automaton.Extentions;
@@ -251,7 +251,7 @@ namespace HybridAutomaton.Automaton
         protected override string convert(Transition t)
         {
             string newGlobalVars = variablesString("2", null);
-            (m_loc as ContainerLocation).unchangedVars(t).ForEach(s => newGlobalVars = Regex.Replace(newGlobalVars, "\\b" + Regex.Escape(s + "2") + "\\b", s + "1"));
+            (m_loc as ContainerLocation).unchangedVars(t).ForEach(s => newGlobalVars = newGlobalVars.replaceName(s + "2", s + "1"));
             string cond = convert(t.guard.constraint);
             cond = (cond == "") ? "" : "," + cond;
             return string.Format("evolve({0},{1},{2},{3},Event,{4}):-Event in {5}{6}.",

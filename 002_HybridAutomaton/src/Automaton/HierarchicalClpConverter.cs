@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
+using HybridAutomaton.StringExtentions;
 using System.Linq;
 using Automaton.Extentions;
 
@@ -244,7 +244,7 @@ namespace HybridAutomaton.Automaton
             string guard;
             guard = convert(t.guard.constraint);
             foreach (string name in unchanged)
-                guard = Regex.Replace(guard, "\\b" + Regex.Escape(name + "1") + "\\b", name);
+                guard = guard.replaceName(name + "1", name);
             content.Add(guard);
             content.Add(
                 string.Format("({0})",

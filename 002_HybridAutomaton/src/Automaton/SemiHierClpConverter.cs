@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
+using HybridAutomaton.StringExtentions;
 using Automaton.Extentions;
 
 namespace HybridAutomaton.Automaton
@@ -267,7 +267,7 @@ namespace HybridAutomaton.Automaton
         protected override string convert(Transition t)
         {
             var newGlobalVars = variablesString("2");
-            (m_loc as ContainerLocation).unchangedVars(t).ForEach(s=>{newGlobalVars = Regex.Replace(newGlobalVars, "\\b" + Regex.Escape(s + "2") + "\\b", s + "1");});
+            (m_loc as ContainerLocation).unchangedVars(t).ForEach(s=>{newGlobalVars = newGlobalVars.replaceName(s + "2", s + "1");});
 
             var guard = convert(t.guard.constraint);
             // Prefixing the comma here means an empty guard adds nothing, so the rule body never

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 
 namespace HybridAutomaton.StringExtentions
 {
@@ -21,6 +22,13 @@ namespace HybridAutomaton.StringExtentions
         {
             if (s == null || s == "") return s;
             return s[0].ToString().ToLower() + s.Substring(1);
+        }
+        /// <summary>
+        /// Replaces oldName where it stands as a whole name: X2 in "[X2,AX2]" but not in AX2
+        /// </summary>
+        public static string replaceName(this string s, string oldName, string newName)
+        {
+            return Regex.Replace(s, "\\b" + Regex.Escape(oldName) + "\\b", newName);
         }
         public static string makeLettersOnly(this string s)
         {
