@@ -115,10 +115,10 @@ namespace HybridAutomaton.Automaton
             }
 
             g.FillPath(brush, m_outlineShape);
-            g.DrawPath(borderPen, m_outlineShape);
+            g.FillPath(Parameters.titleBrush, m_titleShape);
 
             g.DrawPath(linePen, m_titleShape);
-            g.FillPath(Parameters.titleBrush, m_titleShape);
+            g.DrawPath(borderPen, m_outlineShape);
 
             g.DrawString(location.name, DrawingHelper.sansSerif12(), Parameters.textBrush, X + Parameters.leftInnerMargin, Y + Parameters.topInnerMargin);
 
