@@ -11,11 +11,6 @@ using Xunit;
 
 public class FormTests
 {
-    static object Call(object target, string method, params object[] args)
-    {
-        return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
-    }
-
     [Fact]
     public void TheEmptyCanvasOffersARootLocation()
     {
@@ -25,7 +20,7 @@ public class FormTests
             Assert.Equal("HieroMate", main.Text);
             ContextMenuStrip menu = main.Controls.OfType<PaintArea>().Single().ContextMenuStrip;
             CancelEventArgs opening = new CancelEventArgs();
-            Call(main, "paintAreaContex_Opening", menu, opening);
+            Example.Call(main, "paintAreaContex_Opening", menu, opening);
             Assert.False(opening.Cancel);
             Assert.Equal(new[] { "HieroMate", "", "Add Concurrent Location", "Add Composed Location" },
                 menu.Items.Cast<ToolStripItem>().Select(i => i.Text ?? "").ToArray());
@@ -33,7 +28,7 @@ public class FormTests
             // once there is a root the empty canvas offers nothing
             new ConcurrentLocation("sys", null).X = 400;
             Paint(main.Controls.OfType<PaintArea>().Single());
-            Call(main, "paintAreaContex_Opening", menu, opening);
+            Example.Call(main, "paintAreaContex_Opening", menu, opening);
             Assert.True(opening.Cancel);
         }
     }
@@ -58,7 +53,7 @@ public class FormTests
 
     static ToolStripMenuItem Item(MainForm main, string name)
     {
-        return (ToolStripMenuItem)main.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+        return (ToolStripMenuItem)Example.Field(main, name);
     }
 
     [Fact]
@@ -69,7 +64,7 @@ public class FormTests
         {
             main.Show();
             foreach (Keys keys in new[] { Keys.Control | Keys.Z, Keys.Control | Keys.Y })
-                Call(main, "ProcessCmdKey", Message.Create(main.Handle, 0x100, (IntPtr)(keys & Keys.KeyCode), IntPtr.Zero), keys);
+                Example.Call(main, "ProcessCmdKey", Message.Create(main.Handle, 0x100, (IntPtr)(keys & Keys.KeyCode), IntPtr.Zero), keys);
             Assert.Same(Example.sys, LocationManager.GetInstance().rootLocation);
         }
     }
@@ -83,14 +78,14 @@ public class FormTests
         using (MainForm main = new MainForm())
         {
             main.Show();
-            OpenFileDialog open = (OpenFileDialog)main.GetType().GetField("m_openFileDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+            OpenFileDialog open = (OpenFileDialog)Example.Field(main, "m_openFileDialog");
             open.FileName = file;
             Action[] replacements = {
                 () => Item(main, "m_newMenuItem").PerformClick(),
                 () => Item(main, "m_revertMenuItem").PerformClick(),
                 () => {
                     System.IO.File.WriteAllText(file, "not a model");
-                    Assert.Equal(new[] { "Problem" }, Example.MessageBoxes(() => Call(main, "m_openFileDialog_FileOk", open, new CancelEventArgs())));
+                    Assert.Equal(new[] { "Problem" }, Example.MessageBoxes(() => Example.Call(main, "m_openFileDialog_FileOk", open, new CancelEventArgs())));
                 },
                 // reverting to a file that cannot be read any more is told as Open tells it
                 () => Assert.Equal(new[] { "Problem" }, Example.MessageBoxes(() => Item(main, "m_revertMenuItem").PerformClick())) };
@@ -207,7 +202,7 @@ public class FormTests
         using (Bitmap own = new Bitmap(800, 600))
         using (Graphics g = Graphics.FromImage(bitmap ?? own))
         {
-            Call(area, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 800, 600)));
+            Example.Call(area, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 800, 600)));
         }
         return area.getError();
     }

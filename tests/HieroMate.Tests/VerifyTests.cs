@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using HybridAutomaton;
 using HybridAutomaton.Automaton;
@@ -35,14 +34,9 @@ public class VerifyTests : IDisposable
         }
     }
 
-    static object Field(object target, string name)
-    {
-        return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-    }
-
     static List<RequirementNode> Requirements(RequirementForm form)
     {
-        return (List<RequirementNode>)Field(form, "m_requirements");
+        return (List<RequirementNode>)Example.Field(form, "m_requirements");
     }
 
     static TreeNode Node(TreeNodeCollection nodes, string text)
@@ -58,8 +52,7 @@ public class VerifyTests : IDisposable
         TreeView tree = Example.Find<TabControl>(form, "tabControl1").SelectedTab.Controls.OfType<TreeView>().Single();
         TreeNode node = Node(tree.Nodes, location);
         node.Checked = !node.Checked;
-        form.GetType().GetMethod("treeView1_NodeMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(form, new object[] { tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0) });
+        Example.Call(form, "treeView1_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
     }
 
     static void NotReachable(RequirementForm form)
@@ -83,7 +76,7 @@ public class VerifyTests : IDisposable
             choose(form);
             Example.Find<Button>(form, "m_checkButton").PerformClick();
             Stopwatch watch = Stopwatch.StartNew();
-            while ((bool)Field(form, "running") && watch.Elapsed.TotalSeconds < 60)
+            while ((bool)Example.Field(form, "running") && watch.Elapsed.TotalSeconds < 60)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(20);
