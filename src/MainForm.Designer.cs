@@ -23,7 +23,7 @@ namespace HybridAutomaton
             this.m_openFileDialog = new System.Windows.Forms.OpenFileDialog();
             this.m_saveFileDialog = new System.Windows.Forms.SaveFileDialog();
             this.m_mainMenu = new System.Windows.Forms.MenuStrip();
-            this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.m_newMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.m_openMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.m_revertMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -31,7 +31,7 @@ namespace HybridAutomaton
             this.m_saveMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
             this.m_exitMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.declareVariablesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.editToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.m_undoMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.m_redoMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.automatonToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -39,17 +39,17 @@ namespace HybridAutomaton
             this.viewCLPToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.requirementToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
-            this.helpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.optionsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.saveAsEMFToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.m_exportDialog = new System.Windows.Forms.SaveFileDialog();
-            this.m_importDialog1 = new System.Windows.Forms.OpenFileDialog();
+            this.m_importDialog = new System.Windows.Forms.OpenFileDialog();
             this.openSpecificFileDialog = new System.Windows.Forms.OpenFileDialog();
             this.backendToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.m_hierarchicalButton = new System.Windows.Forms.ToolStripMenuItem();
             this.m_flatButton = new System.Windows.Forms.ToolStripMenuItem();
             this.pathToSWIToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.pathToHieromateToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.helpToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.pathToHyTechToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.helpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.aboutToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.paintArea = new PaintArea();
             this.paintAreaContex.SuspendLayout();
@@ -87,11 +87,11 @@ namespace HybridAutomaton
             // m_mainMenu
             // 
             this.m_mainMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripMenuItem1,
-            this.declareVariablesToolStripMenuItem,
+            this.fileToolStripMenuItem,
+            this.editToolStripMenuItem,
             this.automatonToolStripMenuItem,
-            this.helpToolStripMenuItem,
-            this.helpToolStripMenuItem1});
+            this.optionsToolStripMenuItem,
+            this.helpToolStripMenuItem});
             this.m_mainMenu.Location = new System.Drawing.Point(0, 0);
             this.m_mainMenu.Name = "m_mainMenu";
             this.m_mainMenu.Size = new System.Drawing.Size(790, 24);
@@ -99,9 +99,9 @@ namespace HybridAutomaton
             this.m_mainMenu.Text = "menuStrip1";
             this.m_mainMenu.MenuActivate += new System.EventHandler(this.m_mainMenu_MenuActivate);
             // 
-            // toolStripMenuItem1
+            // fileToolStripMenuItem
             // 
-            this.toolStripMenuItem1.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.fileToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.m_newMenuItem,
             this.m_openMenuItem,
             this.m_revertMenuItem,
@@ -109,9 +109,9 @@ namespace HybridAutomaton
             this.m_saveMenuItem,
             this.toolStripSeparator1,
             this.m_exitMenuItem});
-            this.toolStripMenuItem1.Name = "toolStripMenuItem1";
-            this.toolStripMenuItem1.Size = new System.Drawing.Size(35, 20);
-            this.toolStripMenuItem1.Text = "&File";
+            this.fileToolStripMenuItem.Name = "fileToolStripMenuItem";
+            this.fileToolStripMenuItem.Size = new System.Drawing.Size(35, 20);
+            this.fileToolStripMenuItem.Text = "&File";
             // 
             // m_newMenuItem
             // 
@@ -160,14 +160,14 @@ namespace HybridAutomaton
             this.m_exitMenuItem.Text = "Exit";
             this.m_exitMenuItem.Click += new System.EventHandler(this.FileMenuClick);
             // 
-            // declareVariablesToolStripMenuItem
+            // editToolStripMenuItem
             // 
-            this.declareVariablesToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.editToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.m_undoMenuItem,
             this.m_redoMenuItem});
-            this.declareVariablesToolStripMenuItem.Name = "declareVariablesToolStripMenuItem";
-            this.declareVariablesToolStripMenuItem.Size = new System.Drawing.Size(37, 20);
-            this.declareVariablesToolStripMenuItem.Text = "&Edit";
+            this.editToolStripMenuItem.Name = "editToolStripMenuItem";
+            this.editToolStripMenuItem.Size = new System.Drawing.Size(37, 20);
+            this.editToolStripMenuItem.Text = "&Edit";
             // 
             // m_undoMenuItem
             // 
@@ -225,14 +225,14 @@ namespace HybridAutomaton
             this.toolStripSeparator2.Name = "toolStripSeparator2";
             this.toolStripSeparator2.Size = new System.Drawing.Size(186, 6);
             // 
-            // helpToolStripMenuItem
+            // optionsToolStripMenuItem
             // 
-            this.helpToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.pathToHieromateToolStripMenuItem,
+            this.optionsToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.pathToHyTechToolStripMenuItem,
             this.pathToSWIToolStripMenuItem});
-            this.helpToolStripMenuItem.Name = "helpToolStripMenuItem";
-            this.helpToolStripMenuItem.Size = new System.Drawing.Size(56, 20);
-            this.helpToolStripMenuItem.Text = "&Options";
+            this.optionsToolStripMenuItem.Name = "optionsToolStripMenuItem";
+            this.optionsToolStripMenuItem.Size = new System.Drawing.Size(56, 20);
+            this.optionsToolStripMenuItem.Text = "&Options";
             // 
             // saveAsEMFToolStripMenuItem
             // 
@@ -245,11 +245,11 @@ namespace HybridAutomaton
             this.m_exportDialog.Filter = "Hybrid-Locations|*.hal";
             this.m_exportDialog.FileOk += new System.ComponentModel.CancelEventHandler(this.m_exportDialog_FileOk);
             // 
-            // m_importDialog1
+            // m_importDialog
             // 
-            this.m_importDialog1.FileName = "openFileDialog1";
-            this.m_importDialog1.Filter = "Hybrid-Locations|*.hal";
-            this.m_importDialog1.FileOk += new System.ComponentModel.CancelEventHandler(this.m_importDialog1_FileOk);
+            this.m_importDialog.FileName = "openFileDialog1";
+            this.m_importDialog.Filter = "Hybrid-Locations|*.hal";
+            this.m_importDialog.FileOk += new System.ComponentModel.CancelEventHandler(this.m_importDialog_FileOk);
             // 
             // openSpecificFileDialog
             // 
@@ -288,20 +288,20 @@ namespace HybridAutomaton
             this.pathToSWIToolStripMenuItem.Text = "Path to SWI";
             this.pathToSWIToolStripMenuItem.Click += new System.EventHandler(this.pathToSWIToolStripMenuItem_Click);
             // 
-            // pathToHieromateToolStripMenuItem
+            // pathToHyTechToolStripMenuItem
             // 
-            this.pathToHieromateToolStripMenuItem.Name = "pathToHieromateToolStripMenuItem";
-            this.pathToHieromateToolStripMenuItem.Size = new System.Drawing.Size(159, 22);
-            this.pathToHieromateToolStripMenuItem.Text = "Path to HyTech";
-            this.pathToHieromateToolStripMenuItem.Click += new System.EventHandler(this.pathToHieromateToolStripMenuItem_Click);
+            this.pathToHyTechToolStripMenuItem.Name = "pathToHyTechToolStripMenuItem";
+            this.pathToHyTechToolStripMenuItem.Size = new System.Drawing.Size(159, 22);
+            this.pathToHyTechToolStripMenuItem.Text = "Path to HyTech";
+            this.pathToHyTechToolStripMenuItem.Click += new System.EventHandler(this.pathToHyTechToolStripMenuItem_Click);
             // 
-            // helpToolStripMenuItem1
+            // helpToolStripMenuItem
             // 
-            this.helpToolStripMenuItem1.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.helpToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.aboutToolStripMenuItem});
-            this.helpToolStripMenuItem1.Name = "helpToolStripMenuItem1";
-            this.helpToolStripMenuItem1.Size = new System.Drawing.Size(40, 20);
-            this.helpToolStripMenuItem1.Text = "Help";
+            this.helpToolStripMenuItem.Name = "helpToolStripMenuItem";
+            this.helpToolStripMenuItem.Size = new System.Drawing.Size(40, 20);
+            this.helpToolStripMenuItem.Text = "Help";
             // 
             // aboutToolStripMenuItem
             // 
@@ -354,7 +354,7 @@ namespace HybridAutomaton
         private System.Windows.Forms.OpenFileDialog m_openFileDialog;
         private System.Windows.Forms.SaveFileDialog m_saveFileDialog;
         private System.Windows.Forms.MenuStrip m_mainMenu;
-        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem1;
+        private System.Windows.Forms.ToolStripMenuItem fileToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem m_newMenuItem;
         private System.Windows.Forms.ToolStripMenuItem m_openMenuItem;
         private System.Windows.Forms.ToolStripMenuItem m_saveMenuItem;
@@ -362,25 +362,25 @@ namespace HybridAutomaton
         private System.Windows.Forms.ToolStripMenuItem m_exitMenuItem;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
         private System.Windows.Forms.ToolStripMenuItem m_revertMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem declareVariablesToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem editToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem m_undoMenuItem;
         private System.Windows.Forms.ToolStripMenuItem automatonToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem m_redoMenuItem;
         private System.Windows.Forms.ToolStripMenuItem m_editLocationMenuItem;
         private System.Windows.Forms.ToolStripMenuItem viewCLPToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem helpToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem optionsToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem requirementToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem saveAsEMFToolStripMenuItem;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
         private System.Windows.Forms.SaveFileDialog m_exportDialog;
-        private System.Windows.Forms.OpenFileDialog m_importDialog1;
+        private System.Windows.Forms.OpenFileDialog m_importDialog;
         private System.Windows.Forms.OpenFileDialog openSpecificFileDialog;
         private System.Windows.Forms.ToolStripMenuItem backendToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem m_hierarchicalButton;
         private System.Windows.Forms.ToolStripMenuItem m_flatButton;
-        private System.Windows.Forms.ToolStripMenuItem pathToHieromateToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem pathToHyTechToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem pathToSWIToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem helpToolStripMenuItem1;
+        private System.Windows.Forms.ToolStripMenuItem helpToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem aboutToolStripMenuItem;
     }
 }

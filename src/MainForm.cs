@@ -252,7 +252,7 @@ namespace HybridAutomaton
                     m_exportDialog.ShowDialog(); 
                     break;
                 case toolTags.import:
-                    m_importDialog1.ShowDialog();
+                    m_importDialog.ShowDialog();
                     break;
                 case toolTags.clone:
                     (LocationManager.GetInstance().entityAt(m_mousePosition) as Location).Clone();
@@ -553,13 +553,13 @@ namespace HybridAutomaton
              (LocationManager.GetInstance().entityAt(m_mousePosition) as Location).exportToFile(m_exportDialog.FileName);
         }
 
-        private void m_importDialog1_FileOk(object sender, CancelEventArgs e)
+        private void m_importDialog_FileOk(object sender, CancelEventArgs e)
         {
             try
             {
                 // Imported locations are added into the concurrent location under the mouse. On
                 // failure the current model is kept and only redrawn, unlike a failed open.
-                HybridAutomaton.Automaton.Location.createFromFile(m_importDialog1.FileName, LocationManager.GetInstance().entityAt(m_mousePosition) as ContainerLocation);
+                HybridAutomaton.Automaton.Location.createFromFile(m_importDialog.FileName, LocationManager.GetInstance().entityAt(m_mousePosition) as ContainerLocation);
                 Refresh();              
                 Exception exception = paintArea.getError();
                 if (exception != null)
@@ -603,7 +603,7 @@ namespace HybridAutomaton
             }
             key.Close();
         }
-        private void pathToHieromateToolStripMenuItem_Click(object sender, EventArgs e)
+        private void pathToHyTechToolStripMenuItem_Click(object sender, EventArgs e)
         {
             findPathDialog("hytech.exe", "HyTech", "hytech");
         }
