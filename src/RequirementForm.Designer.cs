@@ -28,9 +28,9 @@ namespace HybridAutomaton
         /// </summary>
         private void InitializeComponent()
         {
-            this.textBox1 = new System.Windows.Forms.TextBox();
+            this.m_requirementBox = new System.Windows.Forms.TextBox();
             this.m_checkButton = new System.Windows.Forms.Button();
-            this.textBox2 = new System.Windows.Forms.TextBox();
+            this.m_resultBox = new System.Windows.Forms.TextBox();
             this.tabControl1 = new System.Windows.Forms.TabControl();
             this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
             this.saveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
@@ -38,25 +38,25 @@ namespace HybridAutomaton
             this.fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.newToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.openToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.closeToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.saveToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.toolStripStatusLabel1 = new System.Windows.Forms.ToolStripStatusLabel();
-            this.button1 = new System.Windows.Forms.Button();
+            this.m_hideResultButton = new System.Windows.Forms.Button();
             this.m_printCombinationsCheckbox = new System.Windows.Forms.CheckBox();
             this.m_printParametersCheckbox = new System.Windows.Forms.CheckBox();
             this.menuStrip1.SuspendLayout();
             this.statusStrip1.SuspendLayout();
             this.SuspendLayout();
             // 
-            // textBox1
+            // m_requirementBox
             // 
-            this.textBox1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) 
+            this.m_requirementBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.textBox1.Location = new System.Drawing.Point(12, 323);
-            this.textBox1.Multiline = true;
-            this.textBox1.Name = "textBox1";
-            this.textBox1.Size = new System.Drawing.Size(299, 101);
-            this.textBox1.TabIndex = 1;
+            this.m_requirementBox.Location = new System.Drawing.Point(12, 323);
+            this.m_requirementBox.Multiline = true;
+            this.m_requirementBox.Name = "m_requirementBox";
+            this.m_requirementBox.Size = new System.Drawing.Size(299, 101);
+            this.m_requirementBox.TabIndex = 1;
             // 
             // m_checkButton
             // 
@@ -69,16 +69,16 @@ namespace HybridAutomaton
             this.m_checkButton.UseVisualStyleBackColor = true;
             this.m_checkButton.Click += new System.EventHandler(this.m_checkButton_Click);
             // 
-            // textBox2
+            // m_resultBox
             // 
-            this.textBox2.Anchor = (System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+            this.m_resultBox.Anchor = (System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.textBox2.Location = new System.Drawing.Point(317, 49);
-            this.textBox2.Multiline = true;
-            this.textBox2.Name = "textBox2";
-            this.textBox2.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
-            this.textBox2.Size = new System.Drawing.Size(270, 390);
-            this.textBox2.TabIndex = 3;
+            this.m_resultBox.Location = new System.Drawing.Point(317, 49);
+            this.m_resultBox.Multiline = true;
+            this.m_resultBox.Name = "m_resultBox";
+            this.m_resultBox.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.m_resultBox.Size = new System.Drawing.Size(270, 390);
+            this.m_resultBox.TabIndex = 3;
             // 
             // tabControl1
             // 
@@ -118,7 +118,7 @@ namespace HybridAutomaton
             this.fileToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.newToolStripMenuItem,
             this.openToolStripMenuItem,
-            this.closeToolStripMenuItem});
+            this.saveToolStripMenuItem});
             this.fileToolStripMenuItem.Name = "fileToolStripMenuItem";
             this.fileToolStripMenuItem.Size = new System.Drawing.Size(35, 20);
             this.fileToolStripMenuItem.Text = "&File";
@@ -137,12 +137,12 @@ namespace HybridAutomaton
             this.openToolStripMenuItem.Text = "&Open";
             this.openToolStripMenuItem.Click += new System.EventHandler(this.openToolStripMenuItem_Click);
             // 
-            // closeToolStripMenuItem
+            // saveToolStripMenuItem
             // 
-            this.closeToolStripMenuItem.Name = "closeToolStripMenuItem";
-            this.closeToolStripMenuItem.Size = new System.Drawing.Size(111, 22);
-            this.closeToolStripMenuItem.Text = "&Save";
-            this.closeToolStripMenuItem.Click += new System.EventHandler(this.closeToolStripMenuItem_Click);
+            this.saveToolStripMenuItem.Name = "saveToolStripMenuItem";
+            this.saveToolStripMenuItem.Size = new System.Drawing.Size(111, 22);
+            this.saveToolStripMenuItem.Text = "&Save";
+            this.saveToolStripMenuItem.Click += new System.EventHandler(this.saveToolStripMenuItem_Click);
             // 
             // statusStrip1
             // 
@@ -160,15 +160,15 @@ namespace HybridAutomaton
             this.toolStripStatusLabel1.Size = new System.Drawing.Size(42, 17);
             this.toolStripStatusLabel1.Text = "Ready.";
             // 
-            // button1
+            // m_hideResultButton
             // 
-            this.button1.Location = new System.Drawing.Point(317, 445);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(75, 23);
-            this.button1.TabIndex = 8;
-            this.button1.Text = "<<<";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.m_hideResultButton.Location = new System.Drawing.Point(317, 445);
+            this.m_hideResultButton.Name = "m_hideResultButton";
+            this.m_hideResultButton.Size = new System.Drawing.Size(75, 23);
+            this.m_hideResultButton.TabIndex = 8;
+            this.m_hideResultButton.Text = "<<<";
+            this.m_hideResultButton.UseVisualStyleBackColor = true;
+            this.m_hideResultButton.Click += new System.EventHandler(this.m_hideResultButton_Click);
             // 
             // m_printCombinationsCheckbox
             // 
@@ -181,7 +181,7 @@ namespace HybridAutomaton
             this.m_printCombinationsCheckbox.TabIndex = 9;
             this.m_printCombinationsCheckbox.Text = "Print Combinations";
             this.m_printCombinationsCheckbox.UseVisualStyleBackColor = true;
-            this.m_printCombinationsCheckbox.CheckedChanged += new System.EventHandler(this.checkBox2_CheckedChanged);
+            this.m_printCombinationsCheckbox.CheckedChanged += new System.EventHandler(this.printCheckbox_CheckedChanged);
             // 
             // m_printParametersCheckbox
             // 
@@ -194,7 +194,7 @@ namespace HybridAutomaton
             this.m_printParametersCheckbox.TabIndex = 10;
             this.m_printParametersCheckbox.Text = "Print Parameters";
             this.m_printParametersCheckbox.UseVisualStyleBackColor = true;
-            this.m_printParametersCheckbox.CheckedChanged += new System.EventHandler(this.checkBox2_CheckedChanged);
+            this.m_printParametersCheckbox.CheckedChanged += new System.EventHandler(this.printCheckbox_CheckedChanged);
             // 
             // RequirementForm
             // 
@@ -203,12 +203,12 @@ namespace HybridAutomaton
             this.ClientSize = new System.Drawing.Size(599, 493);
             this.Controls.Add(this.m_printParametersCheckbox);
             this.Controls.Add(this.m_printCombinationsCheckbox);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.m_hideResultButton);
             this.Controls.Add(this.statusStrip1);
             this.Controls.Add(this.tabControl1);
-            this.Controls.Add(this.textBox2);
+            this.Controls.Add(this.m_resultBox);
             this.Controls.Add(this.m_checkButton);
-            this.Controls.Add(this.textBox1);
+            this.Controls.Add(this.m_requirementBox);
             this.Controls.Add(this.menuStrip1);
             this.MainMenuStrip = this.menuStrip1;
             this.Name = "RequirementForm";
@@ -225,9 +225,9 @@ namespace HybridAutomaton
         }
 
         #endregion
-        private System.Windows.Forms.TextBox textBox1;
+        private System.Windows.Forms.TextBox m_requirementBox;
         private System.Windows.Forms.Button m_checkButton;
-        private System.Windows.Forms.TextBox textBox2;
+        private System.Windows.Forms.TextBox m_resultBox;
         private System.Windows.Forms.TabControl tabControl1;
         private System.Windows.Forms.OpenFileDialog openFileDialog1;
         private System.Windows.Forms.SaveFileDialog saveFileDialog1;
@@ -235,10 +235,10 @@ namespace HybridAutomaton
         private System.Windows.Forms.ToolStripMenuItem fileToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem newToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem openToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem closeToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem saveToolStripMenuItem;
         private System.Windows.Forms.StatusStrip statusStrip1;
         private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabel1;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button m_hideResultButton;
         private System.Windows.Forms.CheckBox m_printCombinationsCheckbox;
         private System.Windows.Forms.CheckBox m_printParametersCheckbox;
     }

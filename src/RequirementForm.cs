@@ -79,7 +79,7 @@ namespace HybridAutomaton
             }
         }
 
-        private void treeView1_BeforeCollapse(object sender, TreeViewCancelEventArgs e)
+        private void treeView_BeforeCollapse(object sender, TreeViewCancelEventArgs e)
         {
             e.Cancel = true;
         }
@@ -118,9 +118,9 @@ namespace HybridAutomaton
                 TabIndex = 2
             };
             treeview.Size = new System.Drawing.Size(myTabPage.ClientSize.Width - 10, myTabPage.ClientSize.Height - treeview.Location.Y - 4);
-            treeview.AfterCheck += new TreeViewEventHandler(treeView1_AfterCheck);
-            treeview.BeforeCollapse += new TreeViewCancelEventHandler(treeView1_BeforeCollapse);
-            treeview.NodeMouseClick += new TreeNodeMouseClickEventHandler(treeView1_NodeMouseClick);
+            treeview.AfterCheck += new TreeViewEventHandler(treeView_AfterCheck);
+            treeview.BeforeCollapse += new TreeViewCancelEventHandler(treeView_BeforeCollapse);
+            treeview.NodeMouseClick += new TreeNodeMouseClickEventHandler(treeView_NodeMouseClick);
             myTabPage.Controls.Add(treeview);
 
             ComboBox comboBox = new ComboBox()
@@ -133,7 +133,7 @@ namespace HybridAutomaton
                 TabIndex = 1
             };
             comboBox.Text = comboBox.Items[reachable ? 0 : 1].ToString();
-            comboBox.SelectedIndexChanged += new EventHandler(comboBox1_SelectedIndexChanged);
+            comboBox.SelectedIndexChanged += new EventHandler(comboBox_SelectedIndexChanged);
             myTabPage.Controls.Add(comboBox);
 
             Button addButton = new Button()
@@ -178,12 +178,12 @@ namespace HybridAutomaton
             this.Refresh();
         }
 
-        private void treeView1_AfterCheck(object sender, TreeViewEventArgs e)
+        private void treeView_AfterCheck(object sender, TreeViewEventArgs e)
         {
             updateRequirement();
         }
 
-        private void treeView1_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
+        private void treeView_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
             string container = (e.Node.Parent != null) ? e.Node.Parent.Text : "";
             if ((sender as Control).Tag is RequirementNode)
@@ -235,7 +235,7 @@ namespace HybridAutomaton
                 foreach (String line in result)
                     stream.WriteLine(line);
                 if (m_flat) {
-                    foreach (String line in this.textBox1.Lines)
+                    foreach (String line in this.m_requirementBox.Lines)
                         stream.WriteLine(line);
                 }
                 stream.Flush();
@@ -267,7 +267,7 @@ namespace HybridAutomaton
                     MessageBox.Show(ex.Message, "Problem", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
-                textBox2.Clear();
+                m_resultBox.Clear();
 
                 if (myProcess != null)
                     myProcess.Dispose();
@@ -282,7 +282,7 @@ namespace HybridAutomaton
                     filename = generateClpFile("pl");
                     // the -g goal ends in success once every run is tried, so that the -t goal sets the exit status;
                     // it is quoted, as a requirement may hold spaces ("\+ (...)")
-                    myProcess.StartInfo = new ProcessStartInfo(executable, string.Format("-O --nodebug -g \"(assert(found(nothing)),[{0}],{1},assert(found(solution)),fail;true)\" -t found(solution),halt(2);found(run),halt(1);halt(0)", filename, textBox1.Text));
+                    myProcess.StartInfo = new ProcessStartInfo(executable, string.Format("-O --nodebug -g \"(assert(found(nothing)),[{0}],{1},assert(found(solution)),fail;true)\" -t found(solution),halt(2);found(run),halt(1);halt(0)", filename, m_requirementBox.Text));
                 }
                 myProcess.EnableRaisingEvents = true;
                 myProcess.StartInfo.CreateNoWindow = true;
@@ -332,28 +332,28 @@ namespace HybridAutomaton
             running = false;
             m_checkButton.Text = "Check";
 
-            textBox2.Text += System.Environment.NewLine;
-            textBox2.Text += System.Environment.NewLine;
-            textBox2.Text += string.Format("Ended after {0}s", myProcess.ExitTime.Subtract(myProcess.StartTime).TotalSeconds);
+            m_resultBox.Text += System.Environment.NewLine;
+            m_resultBox.Text += System.Environment.NewLine;
+            m_resultBox.Text += string.Format("Ended after {0}s", myProcess.ExitTime.Subtract(myProcess.StartTime).TotalSeconds);
             if (!m_flat)
             {
                 switch (myProcess.ExitCode)
                 {
                     case -1:
-                        textBox2.Text += ": Break."; break;
+                        m_resultBox.Text += ": Break."; break;
                     case 0:
-                        textBox2.Text += ": No run found."; break;
+                        m_resultBox.Text += ": No run found."; break;
                     case 1:
-                        textBox2.Text += ": Found a run but no solution."; break;
+                        m_resultBox.Text += ": Found a run but no solution."; break;
                     case 2:
-                        textBox2.Text += ": Solution found."; break;
+                        m_resultBox.Text += ": Solution found."; break;
                 }
             }
-            textBox2.Text += System.Environment.NewLine;
-            textBox2.Text += System.Environment.NewLine;
-            textBox2.Text += System.Environment.NewLine;
-            textBox2.Text += "Error-Messages:" + System.Environment.NewLine + "------" + System.Environment.NewLine;
-            textBox2.Text += m_errors.Result;
+            m_resultBox.Text += System.Environment.NewLine;
+            m_resultBox.Text += System.Environment.NewLine;
+            m_resultBox.Text += System.Environment.NewLine;
+            m_resultBox.Text += "Error-Messages:" + System.Environment.NewLine + "------" + System.Environment.NewLine;
+            m_resultBox.Text += m_errors.Result;
 
             File.Delete(m_flat ? filename : filename + ".pl");
         }
@@ -386,7 +386,7 @@ namespace HybridAutomaton
             if (m_flat)
             {
                 HyTechConverter converter = new HyTechConverter(LocationManager.GetInstance().rootLocation);
-                textBox1.Text = converter.convert(m_requirements[0]);
+                m_requirementBox.Text = converter.convert(m_requirements[0]);
                 return;
             }
             foreach (RequirementNode node in m_requirements.FindAll(r => r.reachable))
@@ -404,10 +404,10 @@ namespace HybridAutomaton
                 if (params_list != "[]")
                     reqs.Add(String.Format("{0}", m_requirements[0].printParameters(false)));
             }
-            textBox1.Text = reqs.ToCommaList();
+            m_requirementBox.Text = reqs.ToCommaList();
         }
 
-        private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
+        private void comboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
             int i = (sender as ComboBox).SelectedIndex;
             RequirementNode requirement = (sender as ComboBox).Tag as RequirementNode;
@@ -423,7 +423,7 @@ namespace HybridAutomaton
             addPage();
         }
 
-        private void closeToolStripMenuItem_Click(object sender, EventArgs e)
+        private void saveToolStripMenuItem_Click(object sender, EventArgs e)
         {
             saveFileDialog1.ShowDialog();
         }
@@ -446,7 +446,7 @@ namespace HybridAutomaton
                 fs = new FileStream(filename, FileMode.Create, FileAccess.Write);
                 BinaryFormatter b = new BinaryFormatter();
                 b.Serialize(fs, m_requirements);
-                b.Serialize(fs, textBox1.Text);
+                b.Serialize(fs, m_requirementBox.Text);
             }
             finally
             {
@@ -485,7 +485,7 @@ namespace HybridAutomaton
                     m_requirements.Add(n);
                     addPage(n, n.reachable);
                 }
-                textBox1.Text = (string)b.Deserialize(fs);
+                m_requirementBox.Text = (string)b.Deserialize(fs);
             }
             catch (IndexOutOfRangeException)
             {
@@ -516,55 +516,55 @@ namespace HybridAutomaton
 
         private void printResult(string text)
         {
-            textBox2.AppendText(text);
+            m_resultBox.AppendText(text);
             if (text != "")
             {
-                textBox2.AppendText(Environment.NewLine);
+                m_resultBox.AppendText(Environment.NewLine);
                 ShowResultBox();
             }
         }
 
         private void ShowResultBox()
         {
-            if (!textBox2.Visible)
+            if (!m_resultBox.Visible)
             {
-                textBox1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
+                m_requirementBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
                 tabControl1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
-                textBox2.Show();
-                button1.Show();
-                ClientSize = new Size(tabControl1.Location.X + tabControl1.Width + textBox2.Width + 17, ClientSize.Height);
-                textBox1.Anchor = textBox1.Anchor | AnchorStyles.Right;
+                m_resultBox.Show();
+                m_hideResultButton.Show();
+                ClientSize = new Size(tabControl1.Location.X + tabControl1.Width + m_resultBox.Width + 17, ClientSize.Height);
+                m_requirementBox.Anchor = m_requirementBox.Anchor | AnchorStyles.Right;
                 tabControl1.Anchor = tabControl1.Anchor | AnchorStyles.Right;
             }
         }
         private void HideResultBox()
         {
-            if (textBox2.Visible)
+            if (m_resultBox.Visible)
             {
-                textBox1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
+                m_requirementBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
                 tabControl1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
                 // narrowed before the box is hidden: Mono re-anchors a hidden control without moving it
                 ClientSize = new Size(tabControl1.Location.X + tabControl1.Width + 12, ClientSize.Height);
-                textBox2.Hide();
-                button1.Hide();
-                textBox1.Anchor = textBox1.Anchor | AnchorStyles.Right;
+                m_resultBox.Hide();
+                m_hideResultButton.Hide();
+                m_requirementBox.Anchor = m_requirementBox.Anchor | AnchorStyles.Right;
                 tabControl1.Anchor = tabControl1.Anchor | AnchorStyles.Right;
             }
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void m_hideResultButton_Click(object sender, EventArgs e)
         {
             HideResultBox();
         }
 
-        private void checkBox2_CheckedChanged(object sender, EventArgs e)
+        private void printCheckbox_CheckedChanged(object sender, EventArgs e)
         {
             updateRequirement();
         }
 
         private void write_string_safe(string s)
         {
-            textBox2.AppendText(System.Environment.NewLine + s);
+            m_resultBox.AppendText(System.Environment.NewLine + s);
         }
 
         private void ProcessOutputHandler(object sendingProcess,

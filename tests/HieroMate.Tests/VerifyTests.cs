@@ -52,7 +52,7 @@ public class VerifyTests : IDisposable
         TreeView tree = Example.Find<TabControl>(form, "tabControl1").SelectedTab.Controls.OfType<TreeView>().Single();
         TreeNode node = Node(tree.Nodes, location);
         node.Checked = !node.Checked;
-        Example.Call(form, "treeView1_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
+        Example.Call(form, "treeView_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
     }
 
     static void NotReachable(RequirementForm form)
@@ -82,7 +82,7 @@ public class VerifyTests : IDisposable
                 System.Threading.Thread.Sleep(20);
             }
             Application.DoEvents();
-            TextBox output = Example.Find<TextBox>(form, "textBox2");
+            TextBox output = Example.Find<TextBox>(form, "m_resultBox");
             Assert.True(output.Visible && output.Right <= form.ClientSize.Width, "the output lies outside the window");
             return output.Text;
         }
@@ -211,13 +211,13 @@ public class VerifyTests : IDisposable
             Click(form, "b");
             Plus(form);
             Click(form, "a");
-            string both = Example.Find<TextBox>(form, "textBox1").Text;
+            string both = Example.Find<TextBox>(form, "m_requirementBox").Text;
             Assert.Equal(2, Requirements(form).Count);
 
             // Not Reachable on the first tab puts its requirement last
             ComboBox first = form.Controls.Find("comboBox1", true).Single() as ComboBox;
             first.SelectedIndex = 1;
-            text = Example.Find<TextBox>(form, "textBox1").Text;
+            text = Example.Find<TextBox>(form, "m_requirementBox").Text;
             Assert.NotEqual(both, text);
             Assert.EndsWith("Aut_Child=b)),Parameters=[],runmodel(Q1,Parameters,Combination1),assert(found(run)))", text);
             form.exportToFile(file);
@@ -231,7 +231,7 @@ public class VerifyTests : IDisposable
             Assert.True(requirements[0].isCheckedByName("b", "aut"));
             Assert.False(requirements[0].reachable);
             Assert.True(requirements[1].isCheckedByName("a", "aut"));
-            Assert.Equal(text, Example.Find<TextBox>(form, "textBox1").Text);
+            Assert.Equal(text, Example.Find<TextBox>(form, "m_requirementBox").Text);
             TreeNode b = form.Controls.Find("treeView", true).OfType<TreeView>().First().Nodes[0].Nodes[0].Nodes[1];
             Assert.Equal("b", b.Text);
             Assert.True(b.Checked);
