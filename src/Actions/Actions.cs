@@ -1235,9 +1235,8 @@ namespace HybridAutomaton.Actions
         {
             switch (type)
             {
-                // Type 2 is handled here as mouse up; all other types are ignored and the action
-                // stays floating.
-                case 2: // Mouse Up
+                // All other types are ignored and the action stays floating.
+                case Manager.MouseEvent.Up:
                     m_alternative = LocationManager.GetInstance().entityAt( e.Location ) as Location;
                     // An empty target or a rejected alternative cancels the action, so nothing
                     // enters the undo history.
@@ -1425,7 +1424,7 @@ namespace HybridAutomaton.Actions
             {
                 // The final position is read from the entity, not from the event, so it matches
                 // what the last move event applied.
-                case 2: // mouse up
+                case Manager.MouseEvent.Up:
                     m_newPosition = m_entity.Rect.Location;
                     if (m_oldPosition == m_newPosition)
                     {
@@ -1438,10 +1437,9 @@ namespace HybridAutomaton.Actions
                         finish();
                     }
                     break;
-                // Type 3 is handled as mouse move; the offset keeps the grab point under the
-                // cursor, for example mouse at (120, 90) with offset (20, 10) puts the corner at
-                // (100, 80).
-                case 3: // mouse move
+                // The offset keeps the grab point under the cursor, for example mouse at (120, 90)
+                // with offset (20, 10) puts the corner at (100, 80).
+                case Manager.MouseEvent.Move:
                     m_entity.X = e.X - m_offset.X;
                     m_entity.Y = e.Y - m_offset.Y;
                     break;
@@ -1574,7 +1572,7 @@ namespace HybridAutomaton.Actions
         {
             switch (type)
             {
-                case 2: // Mouse Up
+                case Manager.MouseEvent.Up:
                     // The target is the location under the cursor as tracked by the location
                     // manager, not a hit test on the event position.
                     Location target = LocationManager.GetInstance().activeLocation;
