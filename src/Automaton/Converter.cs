@@ -55,10 +55,10 @@ namespace HybridAutomaton.Automaton
 
 		protected List<String> convert(Location loc)
 		{
-			if (loc as SimpleLocation != null)
+			if (loc is SimpleLocation)
 				return this.convert(loc as SimpleLocation);
 
-			else if (loc as ContainerLocation != null)
+			else if (loc is ContainerLocation)
 				return this.convert(loc as ContainerLocation);
 				
 			else
@@ -68,10 +68,10 @@ namespace HybridAutomaton.Automaton
 
 		protected List<String> convert(ContainerLocation loc)
 		{
-			if (loc as ComposedLocation != null)
+			if (loc is ComposedLocation)
 				return this.convert(loc as ComposedLocation);
 			
-			else if (loc as ConcurrentLocation != null)
+			else if (loc is ConcurrentLocation)
 				return this.convert(loc as ConcurrentLocation);
 
 			else
@@ -80,16 +80,16 @@ namespace HybridAutomaton.Automaton
 
 		protected String convert(Constraint c)
 		{
-			if (c as ParamConstraint != null)
+			if (c is ParamConstraint)
 				return this.convert(c as ParamConstraint);
 
-			else if (c as BinaryConstraint != null)
+			else if (c is BinaryConstraint)
 				return this.convert(c as BinaryConstraint);
 
-			else if (c as SimpleConstraint != null)
+			else if (c is SimpleConstraint)
 				return this.convert(c as SimpleConstraint);
 
-			else if (c as ConstantConstraint != null)
+			else if (c is ConstantConstraint)
 				return this.convert(c as ConstantConstraint);
 
 			else
@@ -98,9 +98,9 @@ namespace HybridAutomaton.Automaton
 
 		protected String convert(BinaryConstraint c)
 		{
-			if (c as AndConstraint != null)
+			if (c is AndConstraint)
 				return this.convert(c as AndConstraint);
-			else if (c as OrConstraint != null)
+			else if (c is OrConstraint)
 				return this.convert(c as OrConstraint);
 			else
 				throw new InvalidOperationException("unsupported binary constraint type");
@@ -169,7 +169,7 @@ namespace HybridAutomaton.Automaton
 		{
 			// Only "variable in interval" forms are translated; anything else contributes no
 			// constraint at all, and an empty interval never holds.
-			if (!(c.LeftExpression as Variable != null) || !(c.RightExpression as IntervalExpression != null))
+			if (!(c.LeftExpression is Variable) || !(c.RightExpression is IntervalExpression))
 				return "";
 			if (c.RightExpression.Value.IsEmpty)
 				return "fail";
@@ -278,7 +278,7 @@ namespace HybridAutomaton.Automaton
 
 		protected override String convert(ParamConstraint c)
 		{
-			if (c.LeftExpression as Variable == null)
+			if (!(c.LeftExpression is Variable))
 				throw new InvalidOperationException("left side must be variable");
 
 			String result;
@@ -332,10 +332,10 @@ namespace HybridAutomaton.Automaton
 		/// </summary>
 		private String convert(Expression e, Boolean withNumber)
 		{
-			if (e as Parameter != null)
+			if (e is Parameter)
 				return (e as Parameter).Name;
 
-			else if (e as Variable != null)
+			else if (e is Variable)
 			{
 				String var = (e as Variable).Name;
 				if (withNumber)
@@ -349,24 +349,24 @@ namespace HybridAutomaton.Automaton
 					return var.Replace("'", "");
 			}
 
-			else if (e as IntervalExpression != null)
+			else if (e is IntervalExpression)
 				return e.ToString();
 
 
-			else if (e as BinaryFunction != null)
+			else if (e is BinaryFunction)
 			{
 				String f;
 
-				if (e as AddFunction != null)
+				if (e is AddFunction)
 					f = "+";
 
-				else if (e as SubFunction != null)
+				else if (e is SubFunction)
 					f = "-";
 
-				else if (e as MulFunction != null)
+				else if (e is MulFunction)
 					f = "*";
 
-				else if (e as DivFunction != null)
+				else if (e is DivFunction)
 					f = "/";
 
 				else 
