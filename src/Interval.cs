@@ -277,16 +277,16 @@ namespace HybridAutomaton
 			if((exponent&1) == 0)
 			{
                 if (MinValue >= 0.0)
-                    return new Interval(leftSideIsOpen, rightSideIsOpen, Math.Pow(MinValue,(double)exponent), Math.Pow(MaxValue,(double)exponent));
+                    return new Interval(leftSideIsOpen, rightSideIsOpen, Math.Pow(MinValue,exponent), Math.Pow(MaxValue,exponent));
                 else if (MaxValue< 0.0)
-                    return new Interval(rightSideIsOpen, leftSideIsOpen, Math.Pow(MaxValue,(double)exponent), Math.Pow(MinValue,(double)exponent));
+                    return new Interval(rightSideIsOpen, leftSideIsOpen, Math.Pow(MaxValue,exponent), Math.Pow(MinValue,exponent));
 				// The larger magnitude end decides openness of the top; on equal magnitudes it is
 				// reached unless both ends are open.
 				bool isOpen = Math.Abs(MinValue) > Math.Abs(MaxValue)? leftSideIsOpen : (Math.Abs(MinValue) == Math.Abs(MaxValue) ? leftSideIsOpen & RightSideIsOpen : RightSideIsOpen);
-				return new Interval(false, isOpen, 0.0,Math.Max(Math.Pow(MinValue,(double)exponent),Math.Pow(MaxValue,(double)exponent)));
+				return new Interval(false, isOpen, 0.0,Math.Max(Math.Pow(MinValue,exponent),Math.Pow(MaxValue,exponent)));
 			}
 			// Odd powers keep order and flags, e.g. [-2,3] cubed gives [-8,27].
-			return new Interval(leftSideIsOpen, rightSideIsOpen, Math.Pow(MinValue,(double)exponent),Math.Pow(MaxValue,(double)exponent));
+			return new Interval(leftSideIsOpen, rightSideIsOpen, Math.Pow(MinValue,exponent),Math.Pow(MaxValue,exponent));
 		}
 
         /// <summary>

@@ -189,9 +189,8 @@ namespace HybridAutomaton.Automaton
                 {
                     result.AddRange(t.allEvents());
                 }
-                // The cast assumes that Father is a Location or null. The null check above ends
-                // the walk at the root.
-                relevantEvents((Location)l.Father, result, handled);
+                // The null check above ends the walk at the root.
+                relevantEvents(l.Father, result, handled);
                 if (l is ComposedLocation)
                 {
                     foreach (Location child in (l as ComposedLocation).children())

@@ -215,7 +215,7 @@ namespace HybridAutomaton.Automaton
 
                 // Walking up through the fathers collects the events of transitions that leave any
                 // enclosing location.
-                relevantEvents((Location)l.Father, result, handled);
+                relevantEvents(l.Father, result, handled);
 
                 if (l is ComposedLocation)
                 {

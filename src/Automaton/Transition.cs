@@ -310,7 +310,7 @@ namespace HybridAutomaton.Automaton
             double lambda;
             if ((lambda = Transition.lambda(box_y,s.Y,e.Y)) > 0)
             {
-                Interval pos = new Interval(false, false, (double)box_x, (double)(box_x + box_width));
+                Interval pos = new Interval(false, false, box_x, box_x + box_width);
                 double result = s.X + lambda * (e.X - s.X);
                 if (pos.Contains(result))
                 {
