@@ -268,13 +268,13 @@ namespace HybridAutomaton.Automaton
         private List<string> translate(List<string> events)
         {
             List<string> result = new List<string>();
-            int inte;
+            int index;
             foreach (string token in events)
             {
                 List<string> evs = m_loc.root().allEvents();
-                if ((inte = evs.FindIndex(s => s == token)) >= 0)
+                if ((index = evs.FindIndex(s => s == token)) >= 0)
                 {
-                    result.Add(inte.ToString());
+                    result.Add(index.ToString());
                 }
             }
             return result;

@@ -246,15 +246,13 @@ namespace HybridAutomaton.Automaton
             else if (l is SimpleLocation)
             {
                 var relevant = this.relevantEvents(l);
-                // The list holds the complement of the relevant events, not the relevant events
-                // themselves.
-                var relevantEvents = m_loc.allEvents().FindAll(s => !relevant.Contains(s));
-                if (relevantEvents.Count != 0)
+                var irrelevantEvents = m_loc.allEvents().FindAll(s => !relevant.Contains(s));
+                if (irrelevantEvents.Count != 0)
                 {
                     // A simple location may stay in place on any event that none of its own
                     // transitions, its ancestors' transitions or its composed children's
                     // transitions use. If every event is used, no such clause is emitted.
-                    result.Add(string.Format("evolve({0},{0},{1},{2},{3},Tn,Event,Parameters):-Event&::[{4}].", l.name, variablesString("0"), variablesString("1"), variablesString("2"), relevantEvents.ToCommaList()));
+                    result.Add(string.Format("evolve({0},{0},{1},{2},{3},Tn,Event,Parameters):-Event&::[{4}].", l.name, variablesString("0"), variablesString("1"), variablesString("2"), irrelevantEvents.ToCommaList()));
                 }
             }
             else

@@ -305,7 +305,7 @@ namespace HybridAutomaton.Automaton
         /// open x range of the box, and moves s there if so. Only crossings in front of s, where
         /// lambda &gt; 0, are accepted.
         /// </summary>
-        private static bool move_1(ref System.Drawing.Point s, int box_y, int box_x, int box_width, System.Drawing.Point e)
+        private static bool moveToHorizontalSide(ref System.Drawing.Point s, int box_y, int box_x, int box_width, System.Drawing.Point e)
         {
             double lambda;
             if ((lambda = Transition.lambda(box_y,s.Y,e.Y)) > 0)
@@ -328,16 +328,16 @@ namespace HybridAutomaton.Automaton
         /// </summary>
         private static void movePointToBounderyOfRect(ref System.Drawing.Point p1, System.Drawing.Point p2, System.Drawing.Rectangle box)
         {
-            if (!Transition.move_1(ref p1, box.Y, box.X, box.Width, p2))
+            if (!Transition.moveToHorizontalSide(ref p1, box.Y, box.X, box.Width, p2))
             {
-                if (!Transition.move_1(ref p1, box.Y + box.Height, box.X, box.Width, p2))
+                if (!Transition.moveToHorizontalSide(ref p1, box.Y + box.Height, box.X, box.Width, p2))
                 {
                     // mirror coordinates to test the left and right sides
                     System.Drawing.Point tmp_p1 = new System.Drawing.Point(p1.Y, p1.X);
                     System.Drawing.Point tmp_p2 = new System.Drawing.Point(p2.Y, p2.X);
-                    if (!move_1(ref tmp_p1, box.X, box.Y, box.Height, tmp_p2))
+                    if (!moveToHorizontalSide(ref tmp_p1, box.X, box.Y, box.Height, tmp_p2))
                     {
-                        move_1(ref tmp_p1, box.X + box.Width, box.Y, box.Height, tmp_p2);
+                        moveToHorizontalSide(ref tmp_p1, box.X + box.Width, box.Y, box.Height, tmp_p2);
                     }
                     p1.X = tmp_p1.Y;
                     p1.Y = tmp_p1.X;
