@@ -16,7 +16,7 @@ namespace HybridAutomaton
             InitializeComponent();
             try
             {
-                m_codeBox.Lines = flat ? LocationManager.GetInstance().toCLPFlat() : LocationManager.GetInstance().ToCLP();
+                m_codeBox.Lines = flat ? LocationManager.GetInstance().toHyTech() : LocationManager.GetInstance().ToCLP();
                 m_ok = true;
             }
             catch (Exception e)

@@ -220,7 +220,7 @@ namespace HybridAutomaton
             String[] result = new String[0];
             try
             {
-                result = m_flat ? LocationManager.GetInstance().toCLPFlat() : LocationManager.GetInstance().ToCLP();
+                result = m_flat ? LocationManager.GetInstance().toHyTech() : LocationManager.GetInstance().ToCLP();
             } catch(Exception e) {
                 MessageBox.Show(String.Format("A problem occurred during CLP converion: {0}", e.Message),
                             "Problem",

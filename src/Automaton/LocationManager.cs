@@ -14,16 +14,14 @@ namespace HybridAutomaton.Automaton
         private ContainerLocation m_rootLocation;
         private Transition m_activeTransition;
 
-        public string[] toCLPFlat()
+        public string[] toHyTech()
         {
-            HyTechConverter conv = new HyTechConverter(rootLocation as ConcurrentLocation);
-            return conv.execute();
+            return new HyTechConverter(rootLocation as ConcurrentLocation).execute();
         }
 
         public string[] ToCLP()
         {
-            HierSwiConverter conv = new HierSwiConverter(rootLocation);
-            return conv.execute();
+            return new HierSwiConverter(rootLocation).execute();
         }
         private static void saveToStream(Stream stream)
         {

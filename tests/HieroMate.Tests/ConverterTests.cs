@@ -46,7 +46,7 @@ public class ConverterTests
     public void TheHyTechInputHoldsTheAutomatonAndTheRequirement()
     {
         Example.Build();
-        string[] code = LM.toCLPFlat();
+        string[] code = LM.toHyTech();
         Assert.Equal(new[] {
             "var X:analog;", "automaton aut", "synclabs: go;", "initially a & True;",
             "loc a: while X<=5 wait {dX=1}", "    when X>=5 do {X'=0} sync go goto b;",
@@ -54,7 +54,7 @@ public class ConverterTests
 
         // a rate is written with the rates of the other variables
         Example.b.flow.constraint = Example.Parse("X'=1-Y'", Constraint.RoleType.flow);
-        Assert.Contains("loc b: while True wait {dX=(1-dY)}", LM.toCLPFlat());
+        Assert.Contains("loc b: while True wait {dX=(1-dY)}", LM.toHyTech());
 
         RequirementNode requirement = new RequirementNode(null, Example.sys);
         requirement.checkByName("b", "aut", true);
@@ -70,7 +70,7 @@ public class ConverterTests
         new ComposedLocation("empty", Example.sys);
         InvalidOperationException e = Assert.Throws<InvalidOperationException>(() => LM.ToCLP());
         Assert.Contains("empty has no initial location", e.Message);
-        Assert.Throws<InvalidOperationException>(() => LM.toCLPFlat());
+        Assert.Throws<InvalidOperationException>(() => LM.toHyTech());
     }
 
     [Fact]
