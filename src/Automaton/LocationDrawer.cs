@@ -129,24 +129,23 @@ namespace HybridAutomaton.Automaton
                 #region Drawing labeling
                 foreach (string s in this.labeling())
                 {
-                    // Despite its name, this is the index of the first ':'. Each line from
-                    // labeling() has the form "I: expr" or "F: expr".
-                    int firstComma = s.IndexOf(':');
+                    // Each line from labeling() has the form "I: expr" or "F: expr".
+                    int firstColon = s.IndexOf(':');
 
-                    string label = firstComma >= 0 ? s.Substring(0, firstComma + 1) : "";
+                    string label = firstColon >= 0 ? s.Substring(0, firstColon + 1) : "";
 
                     int labelX;
                     string str;
-                    int l;
+                    int lineHeight;
 
                     // Skips the colon and the single space after it, which labeling() always
                     // inserts. A line with no colon is drawn whole as a condition.
-                    string condition = firstComma >= 0 ? s.Substring(firstComma + 2) : s;
-                    int conditionY = DrawingHelper.printedSizeSansSerif12(condition, g).Height;
+                    string condition = firstColon >= 0 ? s.Substring(firstColon + 2) : s;
+                    int conditionHeight = DrawingHelper.printedSizeSansSerif12(condition, g).Height;
 
                     int singleSpaceWidth = DrawingHelper.printedSizeSansSerif12(" ", g).Width;
 
-                    l = Math.Max(conditionY, DrawingHelper.printedSizeSansSerif12Bold(label, g).Height);
+                    lineHeight = Math.Max(conditionHeight, DrawingHelper.printedSizeSansSerif12Bold(label, g).Height);
 
                     g.DrawString(label, DrawingHelper.sansSerif12Bold(), Parameters.textBrush, X + Parameters.leftInnerMargin, labelY);
 
@@ -201,7 +200,7 @@ namespace HybridAutomaton.Automaton
                     // The line height is the taller of the bold label and the regular condition,
                     // plus the fixed line gap. This matches the per-line layout clientRegion
                     // measures.
-                    labelY += l + Parameters.labelingLineSpace;
+                    labelY += lineHeight + Parameters.labelingLineSpace;
                 }
                 #endregion
             }
