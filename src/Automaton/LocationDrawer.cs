@@ -368,7 +368,7 @@ namespace HybridAutomaton.Automaton
 
         internal override void update(Graphics g)
         {
-            // The layout is recomputed only while Dirty, which base.update presumably clears at
+            // The layout is recomputed only while Dirty, which base.update clears at
             // the end. The size comes from the union of the title and client regions, plus the
             // inner margins and one grid step.
             if (Dirty)
@@ -548,7 +548,7 @@ namespace HybridAutomaton.Automaton
     [Serializable]
     class ContainerLocationDrawer : LocationDrawer
     {
-        internal ContainerLocationDrawer(ContainerLocation _drawer) : base(_drawer) { }
+        internal ContainerLocationDrawer(ContainerLocation _loc) : base(_loc) { }
 
         internal override void update(Graphics g)
         {
