@@ -12,7 +12,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The automaton of the location-dialog issue: a concurrent root sys with variable X, a composed
+/// The automaton of the README's example: a concurrent root sys with variable X, a composed
 /// location aut in it, simple locations a (flow X'=1, invariant X&lt;=5) and b, and a transition
 /// a -&gt; b with event go and guard X&gt;=5 and X'=0.
 /// </summary>
