@@ -319,12 +319,11 @@ namespace HybridAutomaton
 
         void p_Exited(object sender, EventArgs e)
         {
-            Action saf = new Action(p_Exited_safe);
             // the footer comes after the last output line
             myProcess.WaitForExit();
             try
             {
-                Invoke(saf);
+                Invoke(new Action(p_Exited_safe));
             }catch(InvalidOperationException){}
         }
         void p_Exited_safe()

@@ -1532,9 +1532,8 @@ namespace HybridAutomaton.Actions
         public AddAnchor( Transition transition, Point point )
             : base( false )
         {
-            // The anchor is attached to the transition inside its constructor; the local variable
-            // is not needed afterwards.
-            AnchorPoint anchor = new AnchorPoint( transition, point );
+            // The anchor is attached to the transition inside its constructor.
+            new AnchorPoint( transition, point );
             finish();
         }
     }

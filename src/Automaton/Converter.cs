@@ -519,10 +519,8 @@ namespace HybridAutomaton.Automaton
 
 		private String parameterString()
 		{
-			string tmp = String.Format("[{0}]",
+			return String.Format("[{0}]",
 			              m_loc.ownVariables.FindAll( s => s.StartsWith("Param") ).ToCommaList());
-
-			return tmp;
 		}
 
 		public String variablesString( string suffix, List<String> list )

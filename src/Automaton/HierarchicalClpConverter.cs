@@ -75,8 +75,7 @@ namespace HybridAutomaton.Automaton
         /// <returns></returns>
         protected override List<string> convert(ComposedLocation l)
         {
-            List<string> result = convertContainerLocation(l);
-            return result;
+            return convertContainerLocation(l);
         }
         /// <summary>
         /// returns a string list of the own variables of the location, with a specified suffix and allows so to add another suffix.
@@ -209,8 +208,7 @@ namespace HybridAutomaton.Automaton
         /// <returns></returns>
         protected override List<string> convert(ConcurrentLocation l)
         {
-            List<string> result = convertContainerLocation(l);
-            return result;
+            return convertContainerLocation(l);
         }
         /// <summary>
         /// converts a simple location, by converting its outgoing transitions.
