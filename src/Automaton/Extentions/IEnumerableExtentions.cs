@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace Automaton.Extentions {
-   public static class IEnumberableExtentions {
+   public static class IEnumerableExtentions {
       public static void ForEach<T>(this IEnumerable<T> list, Action<T> action){
          foreach (T element in list) {
             action(element);
